@@ -1,0 +1,26 @@
+using CylaNo.ViewModels;
+using CylaNo.ViewModels.Gestor;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CylaNo.Pages.Gestor
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SubParametrosListaPage : ContentPage
+    {
+        private MainViewModel mainViewModel;
+        public SubParametrosListaPage()
+        {
+            InitializeComponent();
+            mainViewModel = MainViewModel.GetInstance();
+        }
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The as-cast and ?. skip the call when SubParametrosLista is null or is a different
+            // view model type.
+            var vm = mainViewModel.SubParametrosLista as SubParametrosListaViewModel;
+            vm?.OnAppearing();
+        }
+    }
+}
