@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Realms;
 using CylaNo.Models;
-using Realms.Logging;
 
 namespace CylaNo.Data
 {

@@ -9,7 +9,6 @@ namespace CylaNo.Data
 {
     public partial class DataAccess
     {
-        private string dbName;
 
         #region Personal
         /// <summary>

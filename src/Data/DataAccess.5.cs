@@ -1,4 +1,3 @@
-using CylaNo.Logic;
 using CylaNo.Models;
 using Realms;
 using System;

@@ -1,5 +1,4 @@
 using CylaNo.Models;
-using CylaNo.Models.FichasModel;
 using System;
 
 namespace CylaNo.Data
@@ -32,6 +31,7 @@ namespace CylaNo.Data
                 this.DeleteComponentes();
                 this.DeleteFichasTecnicasGeneral();
                 this.DeleteTipoCadenas();
+                this.DeleteTipoEstructuras();
                 this.DeleteParametroCadenas();
                 this.DeleteSubParametroCadenas();
                 this.DeleteFichaTecnicaCadenas();

@@ -31,6 +31,16 @@ namespace CylaNo.Helpers
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>
+        /// Writes the backing field and notifies, only when the value changes.
+        /// </summary>
+        protected void SetValue<T>(ref T backingField, T value, [CallerMemberName]string propertyName = "")
+        {
+            if (EqualityComparer<T>.Default.Equals(backingField, value)) return;
+            backingField = value;
+            OnPropertyChanged(propertyName);
+        }
+
     }
     public static class Process
     {

@@ -7,7 +7,6 @@ using System;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight.Command;
-using CylaNo.Views;
 using CylaNo.ViewModels.Gestor;
 
 namespace CylaNo.Models

@@ -4,7 +4,6 @@ namespace CylaNo.Models
     using CylaNo.Helpers;
     using CylaNo.Pages;
     using CylaNo.Pages.Gestor.Opciones;
-    using CylaNo.Pages.Gestor.ProcBasicos;
     using CylaNo.Services;
     using CylaNo.ViewModels;
     using CylaNo.ViewModels.Gestor.Opciones;

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight.Command;
 using CylaNo.Helpers;
 using CylaNo.Data;
 using System;
-using CylaNo.Realm;
 using CylaNo.Pages;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using CylaNo.Controls;
-using CylaNo.Pages.Base;
 using CylaNo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
