@@ -9,8 +9,8 @@ namespace CylaNo.Data
     {
         /// <summary>
         /// Seeds the local database with fixed reference rows. The order of the Insert calls is
-        /// regions, administrator, inspection types, components, technical sheets, chain types and
-        /// structure types. The method reports the outcome as a Response and never throws.
+        /// regions, administrator, inspection types, components, technical sheets, chain types,
+        /// structure types and list items. The method reports the outcome as a Response and never throws.
         /// </summary>
         public Response InitialDataBase()
         {
@@ -813,6 +813,17 @@ namespace CylaNo.Data
                 listTipoEstructura.Add(tipoEstructura);
 
                 InsertTipoEstructuras(listTipoEstructura);
+
+                // Items de las listas de valores; update porque ResetDB no borra ListaRealm
+                using (var _realm = Realm.GetInstance(Conexion.miConexion))
+                {
+                    _realm.Write(() =>
+                    {
+                        _realm.Add(new ListaRealm { IdLista = 1, Descripcion = "BUENO" }, update: true);
+                        _realm.Add(new ListaRealm { IdLista = 2, Descripcion = "REGULAR" }, update: true);
+                        _realm.Add(new ListaRealm { IdLista = 3, Descripcion = "MALO" }, update: true);
+                    });
+                }
 
                 List<ParametroCadenaRealm> listParametroCadena = new List<ParametroCadenaRealm>();
 

@@ -467,8 +467,8 @@ namespace CylaNo.ViewModels
         public ICommand RevisarTodosCommand => new RelayCommand(RevisarTodos);
 
         /// <summary>
-        /// Marks every listed component as reviewed by upserting one record per component, general
-        /// sheet, parameter and subparameter combination. The whole walk runs only after the
+        /// Marks every listed component as reviewed without defect ("NO"): a record per component,
+        /// then one per general sheet, parameter and subparameter. The whole walk runs only after the
         /// inspector confirms. It needs a selected work order (id &gt; 0), a non-empty work order
         /// list, and a current work order and span in the App globals.
         /// </summary>
@@ -504,11 +504,11 @@ namespace CylaNo.ViewModels
                         {
                             foreach (Componente itemComp in this.ListaComponentes)
                             {
+                                // The component's own record makes it REVISADO, with or without
+                                // parameters and subparameters.
+                                GuardarFichaTecnicaCadena_Componente("NO", itemComp.IdComponente);
                                 //Ficha Tecnica General
                                 var fichaComp = dataAccess.GetFichasTecnicasGeneralByComponente(itemComp.IdComponente);
-                                // Any failed lookup at the general sheet, parameter or
-                                // subparameter level silently skips that branch. The component
-                                // then gets no record for it and may remain PENDIENTE.
                                 if (fichaComp.IsSuccess)
                                 {
                                     ListaFichaTecGral = (List<FichaTecnicaGeneral>)fichaComp.Result;
@@ -573,7 +573,7 @@ namespace CylaNo.ViewModels
         /// <summary>
         /// Upsert keyed on work order, span, chain type, structure type, component, parameter and
         /// subparameter. An existing match keeps its captured values (Numerico, Observaciones,
-        /// Lista, Archivo, Texto), while ConDefecto is forced to "SI" and the timestamp is renewed.
+        /// Lista, Archivo, Texto), while ConDefecto is set to "NO" and the timestamp is renewed.
         /// </summary>
         private void GuardarFichaTecnicaCadena_SubParCadena(FichaTecnicaCadena fichaTecnicaCadena)
         {
@@ -612,7 +612,7 @@ namespace CylaNo.ViewModels
                         Lista = fichaExiste.Lista != "" ? fichaExiste.Lista : "",
                         Archivo = fichaExiste.Archivo != "" ? fichaExiste.Archivo : "",
                         Texto = fichaExiste.Texto != "" ? fichaExiste.Texto : "",
-                        ConDefecto = "SI",
+                        ConDefecto = "NO",
                         FechaRegistro = DateTime.Now.ToShortDateString(),
                         HoraRegistro = DateTime.Now.ToLongTimeString()
                     });
@@ -630,7 +630,7 @@ namespace CylaNo.ViewModels
                         IdTipoCadena = fichaTecnicaCadena.IdTipoCadena,
                         IdParametroCadena = fichaTecnicaCadena.IdParametroCadena,
                         IdSubParametroCadena = fichaTecnicaCadena.IdSubParametroCadena,
-                        ConDefecto = "SI",
+                        ConDefecto = "NO",
                         FechaRegistro = DateTime.Now.ToShortDateString(),
                         HoraRegistro = DateTime.Now.ToLongTimeString(),
                         IdFichaTecnicaGeneral = fichaTecnicaCadena.IdFichaTecnicaGeneral,
@@ -647,7 +647,7 @@ namespace CylaNo.ViewModels
         }
 
         /// <summary>
-        /// Upsert for a component-level record keyed on work order, chain type and component, all
+        /// Upsert for a component-level record keyed on work order, span and component, all
         /// taken from the App globals. It requires App.globalOrdenTrabajo and App.globalVano to be
         /// non-null. On update the existing parameter, subparameter and captured values are kept,
         /// and only ConDefecto and the timestamp change.
@@ -660,6 +660,7 @@ namespace CylaNo.ViewModels
                 var ficha = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
                 {
                     IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
+                    IdVano = App.globalVano.IdVano,
                     IdTipoCadena = App.idxSelectTipoCadena,
                     IdComponente = _idComponente
                 }, 2);

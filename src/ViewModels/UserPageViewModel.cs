@@ -54,6 +54,15 @@ namespace CylaNo.ViewModels
         public ICommand ProcesarOTCommand => new RelayCommand(ProcesarOT);
         async void ProcesarOT()
         {
+            var seleccion = OrdenTrabajos?.Where(o => o.Check).ToList();
+            if (seleccion == null || seleccion.Count == 0)
+            {
+                await Process.ShowMessage(App.TitleApp, "Debe Seleccionar por lo menos un registro de las OTs.");
+                return;
+            }
+            App.globalListOrdenTrabajo = seleccion;
+            mainViewModel.UbicarLinea = new UbicarLineaViewModel();
+            await navigationService.Navigate("UbicarLineaPage");
         }
         public ICommand LeerQrCommand => new RelayCommand(LeerQr);
         async void LeerQr()
