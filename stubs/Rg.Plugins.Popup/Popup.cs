@@ -10,6 +10,9 @@ namespace Rg.Plugins.Popup.Pages
     public class PopupPage : ContentPage
     {
         public bool CloseWhenBackgroundIsClicked { get; set; } = true;
+
+        // As in Rg.Plugins.Popup, the back button closes the popup unless the page handles it.
+        protected override bool OnBackButtonPressed() => false;
     }
 }
 
