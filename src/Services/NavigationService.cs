@@ -107,7 +107,6 @@ namespace CylaNo.Services
                         await App.Navigator.PushAsync(new FichaTecnicaGeneralPage(), true);
                         break;
                     case "RegManualOTPage":
-                        mainViewModel.RegManualOT = new RegManualOTViewModel();
                         await App.Navigator.PushAsync(new RegManualOTPage(), true);
                         break;
                     case "ComponentesObsPage":
