@@ -1,5 +1,6 @@
 using CylaNo.Models;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Realms;
 
@@ -165,6 +166,53 @@ namespace CylaNo.Data
             }
         }
 
+        public Response GetFichasTecnicasCadena()
+        {
+            try
+            {
+                using (var realm = Realm.GetInstance(Conexion.miConexion))
+                {
+                    List<FichaTecnicaCadena> retorno = new List<FichaTecnicaCadena>();
+                    var todo = realm.All<FichaTecnicaCadenaRealm>();
+
+                    if (todo.Count() == 0)
+                    {
+                        return new Response { IsSuccess = false, Message = "No existe datos de la Ficha Tecnica", Error = new Errores { codMessage = 10, descMessage = "No existe datos de la Ficha Tecnica" } };
+                    }
+                    foreach (var item in todo)
+                    {
+                        retorno.Add(new FichaTecnicaCadena
+                        {
+                            IdFichaTecnicaCadena = item.IdFichaTecnicaCadena,
+                            IdOrdenTrabajoInterno = item.IdOrdenTrabajoInterno,
+                            IdParametroCadena = item.IdParametroCadena,
+                            IdSubParametroCadena = item.IdSubParametroCadena,
+                            IdComponente = item.IdComponente,
+                            IdFichaTecnicaGeneral = item.IdFichaTecnicaGeneral,
+                            IdTipoCadena = item.IdTipoCadena,
+                            IdTipoEstructura = item.IdTipoEstructura,
+                            IdOrdenTrabajoDetalle = item.IdOrdenTrabajoDetalle,
+                            IdOrdenTrabajo = item.IdOrdenTrabajo,
+                            IdVano = item.IdVano,
+                            ConDefecto = item.ConDefecto,
+                            FechaRegistro = item.FechaRegistro,
+                            HoraRegistro = item.HoraRegistro,
+                            Numerico = item.Numerico,
+                            Lista = item.Lista,
+                            Archivo = item.Archivo,
+                            Texto = item.Texto,
+                            Observaciones = item.Observaciones
+                        });
+                    }
+
+                    return new Response { IsSuccess = true, Message = "OK", Result = retorno };
+                }
+            }
+            catch (Exception ex)
+            {
+                return new Response { IsSuccess = false, Message = ex.Message };
+            }
+        }
         public Response DeleteFichaTecnicaCadenas()
         {
             try

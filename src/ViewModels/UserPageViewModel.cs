@@ -6,9 +6,13 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using CylaNo.Data;
 using CylaNo.Helpers;
+using CylaNo.Interfaces;
 using CylaNo.Models;
 using CylaNo.Services;
 using GalaSoft.MvvmLight.Command;
+using MiniExcelLibs;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
 
 namespace CylaNo.ViewModels
@@ -66,10 +70,73 @@ namespace CylaNo.ViewModels
         public ICommand ExportarXlsCommand => new RelayCommand(ExportarXls);
         async void ExportarXls()
         {
+            try
+            {
+                UserDialogs.Instance.ShowLoading("Exportando Datos...", MaskType.Black);
+                var response = dataAccess.GetFichasTecnicasCadena();
+                if (!response.IsSuccess)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    MessagingCenter.Send(this, "NoDataToExport");
+                    return;
+                }
+                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != PermissionStatus.Granted)
+                    await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage);
+
+                // Un id sin dato guardado (0 o borrado) se exporta con el nombre vacio
+                string Nombre<T>(Response r, Func<T, string> campo) => r.IsSuccess ? campo((T)r.Result) : "";
+                var filas = ((List<FichaTecnicaCadena>)response.Result).Select(f => new
+                {
+                    OrdenTrabajo = Nombre<OrdenTrabajo>(dataAccess.GetOrdenTrabajo(f.IdOrdenTrabajoInterno), o => o.NumOrdenTrabajo),
+                    Linea = Nombre<OrdenTrabajo>(dataAccess.GetOrdenTrabajo(f.IdOrdenTrabajoInterno), o => Nombre<Linea>(dataAccess.GetLinea(o.IdLinea), l => l.Nombre)),
+                    Vano = Nombre<Vano>(dataAccess.GetVano(f.IdVano), v => v.Matricula),
+                    Componente = Nombre<Componente>(dataAccess.GetComponente(f.IdComponente), c => c.Descripcion),
+                    FichaTecnica = Nombre<FichaTecnicaGeneral>(dataAccess.GetFichaTecnicaGeneral(f.IdFichaTecnicaGeneral), g => g.NombreFichaTecnica),
+                    Parametro = Nombre<ParametroCadena>(dataAccess.GetParametroCadena(f.IdParametroCadena), p => p.Descripcion),
+                    SubParametro = Nombre<SubParametroCadena>(dataAccess.GetSubParametroCadena(f.IdSubParametroCadena), p => p.Descripcion),
+                    TipoCadena = Nombre<TipoCadena>(dataAccess.GetTipoCadena(f.IdTipoCadena), t => t.Descripcion),
+                    TipoEstructura = Nombre<TipoEstructura>(dataAccess.GetTipoEstructura(f.IdTipoEstructura), t => t.Descripcion),
+                    f.ConDefecto, f.Numerico, f.Lista, f.Texto, f.Archivo, f.Observaciones, f.FechaRegistro, f.HoraRegistro
+                }).ToList();
+
+                FilePath = DependencyService.Get<IExportFilesToLocation>().GetFolderFichaTecnica() + $"FichaTecnica_{DateTime.Now:dd_MM_yyyy_HH_mm_ss}.xlsx";
+                MiniExcel.SaveAs(FilePath, filas, overwriteFile: true);
+                UserDialogs.Instance.HideLoading();
+                MessagingCenter.Send(this, "DataExportedSuccessfully");
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                await Process.ShowErrorMessage(ex, 500);
+            }
         }
         public ICommand ExportarXlsDev => new RelayCommand(ExportarXlsDevelop);
         async void ExportarXlsDevelop()
         {
+            try
+            {
+                UserDialogs.Instance.ShowLoading("Exportando Datos...", MaskType.Black);
+                var response = dataAccess.GetFichasTecnicasCadena();
+                if (!response.IsSuccess)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    MessagingCenter.Send(this, "NoDataToExport");
+                    return;
+                }
+                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != PermissionStatus.Granted)
+                    await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage);
+
+                // Registros tal como estan guardados, con sus ids
+                FilePath = DependencyService.Get<IExportFilesToLocation>().GetFolderFichaTecnica() + $"FichaTecnicaDev_{DateTime.Now:dd_MM_yyyy_HH_mm_ss}.xlsx";
+                MiniExcel.SaveAs(FilePath, response.Result, overwriteFile: true);
+                UserDialogs.Instance.HideLoading();
+                MessagingCenter.Send(this, "DataExportedSuccessfully");
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                await Process.ShowErrorMessage(ex, 500);
+            }
         }
         #endregion
         #region Methods
