@@ -78,6 +78,20 @@ namespace CylaNo.ViewModels
         /// </summary>
         public void OnAppearing()
         {
+            LoadDatoInicial();
+        }
+
+        /// <summary>
+        /// Cabecera: nombres de la Regional y del usuario de la sesion.
+        /// </summary>
+        void LoadDatoInicial()
+        {
+            Response res = dataAccess.GetDatoInicial();
+            if (!res.IsSuccess) return;
+            DatoInicial dato = (DatoInicial)res.Result;
+            Response resReg = dataAccess.GetRegional(dato.IdRegional);
+            Response resPer = dataAccess.GetPersonal(dato.IdPersonal);
+            DatoInicialPar = "Regional: " + (resReg.IsSuccess ? ((Regional)resReg.Result).Nombre : "") + " - Usuario: " + (resPer.IsSuccess ? ((Personal)resPer.Result).Nombre : "");
         }
         #endregion
     }
