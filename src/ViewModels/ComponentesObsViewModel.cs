@@ -8,8 +8,7 @@ using CylaNo.Models;
 namespace CylaNo.ViewModels
 {
     /// <summary>
-    /// Componentes observados: los registrados con defecto (ConDefecto "SI") en los vanos de las
-    /// ordenes de trabajo almacenadas.
+    /// Componentes observados: los registrados con defecto (ConDefecto "SI").
     /// </summary>
     public class ComponentesObsViewModel : BaseViewModel
     {
@@ -38,34 +37,22 @@ namespace CylaNo.ViewModels
         void ObtenerDatos()
         {
             ListaComponentesObs = new ObservableCollection<ComponenteObs>();
-            var ordenes = dataAccess.GetOrdenTrabajos();
-            var componentes = dataAccess.GetComponentes();
-            if (!ordenes.IsSuccess || !componentes.IsSuccess) return;
-            foreach (OrdenTrabajo orden in (List<OrdenTrabajo>)ordenes.Result)
+            var fichas = dataAccess.GetFichasTecnicasCadena();
+            if (!fichas.IsSuccess) return;
+            var observados = ((List<FichaTecnicaCadena>)fichas.Result).Where(f => f.ConDefecto == "SI" && f.IdComponente > 0)
+                .GroupBy(f => new { f.IdOrdenTrabajoInterno, f.IdVano, f.IdComponente });
+            foreach (var grupo in observados)
             {
-                var vanos = dataAccess.GetVanosLinea(orden.IdLinea);
-                if (!vanos.IsSuccess) continue;
-                foreach (Vano vano in (List<Vano>)vanos.Result)
+                var orden = dataAccess.GetOrdenTrabajo(grupo.Key.IdOrdenTrabajoInterno);
+                var vano = dataAccess.GetVano(grupo.Key.IdVano);
+                var componente = dataAccess.GetComponente(grupo.Key.IdComponente);
+                ListaComponentesObs.Add(new ComponenteObs
                 {
-                    var fichas = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
-                    {
-                        IdOrdenTrabajoInterno = orden.IdOrdenTrabajoInterno,
-                        IdVano = vano.IdVano
-                    }, 9);
-                    if (!fichas.IsSuccess) continue;
-                    var observados = ((List<FichaTecnicaCadena>)fichas.Result)
-                        .Where(f => f.ConDefecto == "SI" && f.IdComponente > 0).GroupBy(f => f.IdComponente);
-                    foreach (var grupo in observados)
-                    {
-                        ListaComponentesObs.Add(new ComponenteObs
-                        {
-                            Descripcion = ((List<Componente>)componentes.Result).FirstOrDefault(c => c.IdComponente == grupo.Key)?.Descripcion,
-                            NumOrdenTrabajo = orden.NumOrdenTrabajo,
-                            Matricula = vano.Matricula,
-                            Observaciones = string.Join("; ", grupo.Select(f => f.Observaciones).Where(o => !string.IsNullOrEmpty(o)))
-                        });
-                    }
-                }
+                    Descripcion = componente.IsSuccess ? ((Componente)componente.Result).Descripcion : "",
+                    NumOrdenTrabajo = orden.IsSuccess ? ((OrdenTrabajo)orden.Result).NumOrdenTrabajo : "",
+                    Matricula = vano.IsSuccess ? ((Vano)vano.Result).Matricula : "",
+                    Observaciones = string.Join("; ", grupo.Select(f => f.Observaciones).Where(o => !string.IsNullOrEmpty(o)))
+                });
             }
         }
         #endregion

@@ -173,8 +173,8 @@ namespace CylaNo.ViewModels
                 }
 
                 // The lookup below dereferences App.globalComponente, App.globalParametroCadena
-                // and App.globalVano. The insert branch also reads
-                // App.globalFichaTecnicaGeneral. All of them must be non-null on any path that
+                // and App.globalVano. The insert branch also reads App.globalSubParametroCadena
+                // and App.globalFichaTecnicaGeneral. All of them must be non-null on any path that
                 // reaches those lines.
                 if ((App.globalListOrdenTrabajo != null && App.globalListOrdenTrabajo.Count > 0 && App.globalOrdenTrabajo != null && App.globalVano != null && App.globalComponente != null && App.globalParametroCadena != null) || App.globalSubParametroCadena!=null)
                 {
@@ -222,8 +222,9 @@ namespace CylaNo.ViewModels
                     }
                     else
                     {
-                        // IdFichaTecnicaCadena is 0 on insert. IdSubParametroCadena is the key
-                        // that was used in the lookup.
+                        // IdFichaTecnicaCadena is 0 on insert. IdSubParametroCadena comes from
+                        // App.globalSubParametroCadena, not ObjSubParametroCadena, so it can
+                        // differ from the key that was used in the lookup.
                         dataAccess.InsertFichaTecnicaCadena(new FichaTecnicaCadenaRealm()
                         {
                             IdFichaTecnicaCadena = 0,
@@ -234,7 +235,7 @@ namespace CylaNo.ViewModels
                             IdComponente = App.globalComponente.IdComponente,
                             IdTipoCadena = App.idxSelectTipoCadena,
                             IdParametroCadena = App.globalParametroCadena.IdParametroCadena,
-                            IdSubParametroCadena = (ObjSubParametroCadena == null ? 0 : ObjSubParametroCadena.IdSubParametroCadena),
+                            IdSubParametroCadena = App.globalSubParametroCadena.IdSubParametroCadena,
                             ConDefecto = "SI",
                             FechaRegistro = DateTime.Now.ToShortDateString(),
                             HoraRegistro = DateTime.Now.ToLongTimeString(),

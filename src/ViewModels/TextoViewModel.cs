@@ -436,7 +436,6 @@ namespace CylaNo.ViewModels
                 if (App.globalListOrdenTrabajo != null && App.globalListOrdenTrabajo.Count > 0 &&
                     App.globalOrdenTrabajo != null &&
                     App.globalVano != null &&
-                    App.globalTipoCadena != null &&
                     App.globalComponente != null &&
                     App.globalParametroCadena != null ||
                     App.globalSubParametroCadena != null)
@@ -503,7 +502,7 @@ namespace CylaNo.ViewModels
                             IdComponente = App.globalComponente.IdComponente,
                             IdTipoCadena = App.idxSelectTipoCadena,
                             IdParametroCadena = App.globalParametroCadena.IdParametroCadena,
-                            IdSubParametroCadena = ObjSubParametroCadena == null ? 0 : ObjSubParametroCadena.IdSubParametroCadena,
+                            IdSubParametroCadena = App.globalSubParametroCadena.IdSubParametroCadena,
                             ConDefecto = "SI",
                             FechaRegistro = DateTime.Now.ToShortDateString(),
                             HoraRegistro = DateTime.Now.ToLongTimeString(),
