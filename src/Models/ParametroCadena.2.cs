@@ -431,6 +431,8 @@ namespace CylaNo.Models
         public string DescripcionParametro { get; set; }
 
         public string TipoParametro { get; set; }
+
+        public bool IsVisibleTipo { get; set; }
         #endregion
 
         #region Constructores

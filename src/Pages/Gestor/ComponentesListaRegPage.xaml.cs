@@ -1,7 +1,9 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace CylaNo.Pages.Gestor
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ComponentesListaRegPage : ContentPage
     {
         public ComponentesListaRegPage()

@@ -137,7 +137,7 @@ namespace CylaNo.ViewModels.Gestor
                 }
                 if (string.IsNullOrEmpty(TxtNombre))
                 {
-                    await Process.ShowMessage(App.TitleApp, "Es necesario un valor en Nombre del Usuario.", 100);
+                    await Process.ShowMessage(App.TitleApp, "Es necesario un valor en Nombre de la Linea.", 100);
                     return;
                 }
                 if (string.IsNullOrEmpty(TxtMatricula))

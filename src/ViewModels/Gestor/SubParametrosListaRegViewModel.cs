@@ -157,6 +157,7 @@ namespace CylaNo.ViewModels.Gestor
             #region Parametro list
             // This still loads the parameters for the global sheet id, which can differ from the
             // sheet just selected above for the edited item.
+            this._selectedParametroPicker = ObjSubParametro.IdParametroCadena;
             FillParametros();
             #endregion
 

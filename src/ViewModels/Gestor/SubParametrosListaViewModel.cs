@@ -405,6 +405,7 @@ namespace CylaNo.ViewModels.Gestor
                                     Descripcion = subItem.Descripcion,
                                     Orden = subItem.Orden,
                                     Tipo = subItem.Tipo,
+                                    IsVisibleTipo = String.IsNullOrEmpty(subItem.Tipo) || subItem.Tipo.ToUpper() == "SIN TIPO" ? false : true,
 
                                     IdFichaTecnicaGeneral = fichaTecnica != null ? fichaTecnica.IdFichaTecnicaGeneral : 0,
                                     NombreFichaTecnicaGeneral = fichaTecnica != null ? fichaTecnica.NombreFichaTecnica : "",
