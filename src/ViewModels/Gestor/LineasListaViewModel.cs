@@ -256,9 +256,9 @@ namespace CylaNo.ViewModels.Gestor
                     
 
                 Response res = dataAccess.GetLineas();
+                MisLineas = new ObservableCollection<LineaLista>();
                 if (res.IsSuccess)
                 {
-                    MisLineas = new ObservableCollection<LineaLista>();
                     foreach (var item in (List<Linea>)res.Result)
                     {
                         // If regions have never loaded, RegionalList is null and this throws. A

@@ -200,12 +200,16 @@ namespace CylaNo.ViewModels.Gestor
             }
         }
         public ICommand ExportarCommand => new RelayCommand(Exportar);
+        /// <summary>
+        /// Writes every stored span, not only those the search shows, to Vanos.json.
+        /// </summary>
         private async void Exportar()
         {
             try
             {
                 UserDialogs.Instance.ShowLoading("Cargando Datos...", MaskType.Black);
-                if (MisVanos.Count > 0)
+                Response res = dataAccess.GetVanos();
+                if (res.IsSuccess)
                 {
                     var storageStatus = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
 
@@ -217,7 +221,7 @@ namespace CylaNo.ViewModels.Gestor
 
                     string pathDestination = Xamarin.Forms.DependencyService.Get<IExportFilesToLocation>().GetFolderLocation() + "Vanos.json";
 
-                    File.WriteAllText(pathDestination, JsonConvert.SerializeObject(MisVanos));
+                    File.WriteAllText(pathDestination, JsonConvert.SerializeObject(res.Result));
                     await Process.ShowMessage(App.TitleApp, "Archivo Exportado en: " + pathDestination);
                 }
                 else
