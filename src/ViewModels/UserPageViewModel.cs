@@ -60,8 +60,8 @@ namespace CylaNo.ViewModels
         public ICommand ProcesarOTCommand => new RelayCommand(ProcesarOT);
         async void ProcesarOT()
         {
-            var seleccion = OrdenTrabajos?.Where(o => o.Check).ToList();
-            if (seleccion == null || seleccion.Count == 0)
+            var seleccion = OrdenTrabajos.Where(o => o.Check).ToList();
+            if (seleccion.Count == 0)
             {
                 await Process.ShowMessage(App.TitleApp, "Debe Seleccionar por lo menos un registro de las OTs.");
                 return;
