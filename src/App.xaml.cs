@@ -32,8 +32,8 @@ namespace CylaNo
         public static FichaTecnicaGeneralLista globalFichaTecnicaGeneral;
         public static ParametroCadena globalParametroCadena;
         public static SubParametroCadena globalSubParametroCadena;
-        public static TipoCadena globalTipoCadena;
-        public static TipoEstructura globalTipoEstructura;
+        public static TipoCadena globalTipoCadena = new TipoCadena();
+        public static TipoEstructura globalTipoEstructura = new TipoEstructura();
         public static bool globalPasaPorCadenaEstructura;
         public static bool globalSavedArchivo;
         public static int idxSelectOrdenTrabajo;

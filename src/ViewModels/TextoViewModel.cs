@@ -436,6 +436,7 @@ namespace CylaNo.ViewModels
                 if (App.globalListOrdenTrabajo != null && App.globalListOrdenTrabajo.Count > 0 &&
                     App.globalOrdenTrabajo != null &&
                     App.globalVano != null &&
+                    App.globalTipoCadena != null &&
                     App.globalComponente != null &&
                     App.globalParametroCadena != null ||
                     App.globalSubParametroCadena != null)
