@@ -27,28 +27,7 @@ namespace CylaNo.Data
                     {
                         IsSuccess = true,
                         Message = "OK",
-                        Result = new FichaTecnicaCadena
-                        {
-                            IdFichaTecnicaCadena = item.IdFichaTecnicaCadena,
-                            IdOrdenTrabajoInterno = item.IdOrdenTrabajoInterno,
-                            IdParametroCadena = item.IdParametroCadena,
-                            IdSubParametroCadena = item.IdSubParametroCadena,
-                            IdComponente = item.IdComponente,
-                            IdFichaTecnicaGeneral = item.IdFichaTecnicaGeneral,
-                            IdTipoCadena = item.IdTipoCadena,
-                            IdTipoEstructura = item.IdTipoEstructura,
-                            IdOrdenTrabajoDetalle = item.IdOrdenTrabajoDetalle,
-                            IdOrdenTrabajo = item.IdOrdenTrabajo,
-                            IdVano = item.IdVano,
-                            ConDefecto = item.ConDefecto,
-                            FechaRegistro = item.FechaRegistro,
-                            HoraRegistro = item.HoraRegistro,
-                            Numerico = item.Numerico,
-                            Lista = item.Lista,
-                            Archivo = item.Archivo,
-                            Texto = item.Texto,
-                            Observaciones = item.Observaciones
-                        }
+                        Result = Copiar(item)
                     };
                 }
             }
@@ -181,28 +160,7 @@ namespace CylaNo.Data
                     }
                     foreach (var item in todo)
                     {
-                        retorno.Add(new FichaTecnicaCadena
-                        {
-                            IdFichaTecnicaCadena = item.IdFichaTecnicaCadena,
-                            IdOrdenTrabajoInterno = item.IdOrdenTrabajoInterno,
-                            IdParametroCadena = item.IdParametroCadena,
-                            IdSubParametroCadena = item.IdSubParametroCadena,
-                            IdComponente = item.IdComponente,
-                            IdFichaTecnicaGeneral = item.IdFichaTecnicaGeneral,
-                            IdTipoCadena = item.IdTipoCadena,
-                            IdTipoEstructura = item.IdTipoEstructura,
-                            IdOrdenTrabajoDetalle = item.IdOrdenTrabajoDetalle,
-                            IdOrdenTrabajo = item.IdOrdenTrabajo,
-                            IdVano = item.IdVano,
-                            ConDefecto = item.ConDefecto,
-                            FechaRegistro = item.FechaRegistro,
-                            HoraRegistro = item.HoraRegistro,
-                            Numerico = item.Numerico,
-                            Lista = item.Lista,
-                            Archivo = item.Archivo,
-                            Texto = item.Texto,
-                            Observaciones = item.Observaciones
-                        });
+                        retorno.Add(Copiar(item));
                     }
 
                     return new Response { IsSuccess = true, Message = "OK", Result = retorno };
@@ -239,6 +197,35 @@ namespace CylaNo.Data
             {
                 return new Response { IsSuccess = false, Message = ex.Message };
             }
+        }
+
+        /// <summary>
+        /// Copia del registro almacenado, legible despues de cerrar la instancia de Realm.
+        /// </summary>
+        static FichaTecnicaCadena Copiar(FichaTecnicaCadenaRealm item)
+        {
+            return new FichaTecnicaCadena
+            {
+                IdFichaTecnicaCadena = item.IdFichaTecnicaCadena,
+                IdOrdenTrabajoInterno = item.IdOrdenTrabajoInterno,
+                IdParametroCadena = item.IdParametroCadena,
+                IdSubParametroCadena = item.IdSubParametroCadena,
+                IdComponente = item.IdComponente,
+                IdFichaTecnicaGeneral = item.IdFichaTecnicaGeneral,
+                IdTipoCadena = item.IdTipoCadena,
+                IdTipoEstructura = item.IdTipoEstructura,
+                IdOrdenTrabajoDetalle = item.IdOrdenTrabajoDetalle,
+                IdOrdenTrabajo = item.IdOrdenTrabajo,
+                IdVano = item.IdVano,
+                ConDefecto = item.ConDefecto,
+                FechaRegistro = item.FechaRegistro,
+                HoraRegistro = item.HoraRegistro,
+                Numerico = item.Numerico,
+                Lista = item.Lista,
+                Archivo = item.Archivo,
+                Texto = item.Texto,
+                Observaciones = item.Observaciones
+            };
         }
         #endregion
     }
