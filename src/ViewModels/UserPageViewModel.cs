@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using CylaNo.Data;
@@ -114,25 +115,15 @@ namespace CylaNo.ViewModels
         public ICommand ExportarXlsCommand => new RelayCommand(ExportarXls);
         async void ExportarXls()
         {
-            try
+            // Un id sin dato guardado (0 o borrado) se exporta con el nombre vacio
+            string Nombre<T>(Response r, Func<T, string> campo) => r.IsSuccess ? campo((T)r.Result) : "";
+            await Exportar("FichaTecnica", fichas => fichas.Select(f =>
             {
-                UserDialogs.Instance.ShowLoading("Exportando Datos...", MaskType.Black);
-                var response = dataAccess.GetFichasTecnicasCadena();
-                if (!response.IsSuccess)
+                var ordenTrabajo = dataAccess.GetOrdenTrabajo(f.IdOrdenTrabajoInterno);
+                return new
                 {
-                    UserDialogs.Instance.HideLoading();
-                    MessagingCenter.Send(this, "NoDataToExport");
-                    return;
-                }
-                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != PermissionStatus.Granted)
-                    await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage);
-
-                // Un id sin dato guardado (0 o borrado) se exporta con el nombre vacio
-                string Nombre<T>(Response r, Func<T, string> campo) => r.IsSuccess ? campo((T)r.Result) : "";
-                var filas = ((List<FichaTecnicaCadena>)response.Result).Select(f => new
-                {
-                    OrdenTrabajo = Nombre<OrdenTrabajo>(dataAccess.GetOrdenTrabajo(f.IdOrdenTrabajoInterno), o => o.NumOrdenTrabajo),
-                    Linea = Nombre<OrdenTrabajo>(dataAccess.GetOrdenTrabajo(f.IdOrdenTrabajoInterno), o => Nombre<Linea>(dataAccess.GetLinea(o.IdLinea), l => l.Nombre)),
+                    OrdenTrabajo = Nombre<OrdenTrabajo>(ordenTrabajo, o => o.NumOrdenTrabajo),
+                    Linea = Nombre<OrdenTrabajo>(ordenTrabajo, o => Nombre<Linea>(dataAccess.GetLinea(o.IdLinea), l => l.Nombre)),
                     Vano = Nombre<Vano>(dataAccess.GetVano(f.IdVano), v => v.Matricula),
                     Componente = Nombre<Componente>(dataAccess.GetComponente(f.IdComponente), c => c.Descripcion),
                     FichaTecnica = Nombre<FichaTecnicaGeneral>(dataAccess.GetFichaTecnicaGeneral(f.IdFichaTecnicaGeneral), g => g.NombreFichaTecnica),
@@ -141,21 +132,22 @@ namespace CylaNo.ViewModels
                     TipoCadena = Nombre<TipoCadena>(dataAccess.GetTipoCadena(f.IdTipoCadena), t => t.Descripcion),
                     TipoEstructura = Nombre<TipoEstructura>(dataAccess.GetTipoEstructura(f.IdTipoEstructura), t => t.Descripcion),
                     f.ConDefecto, f.Numerico, f.Lista, f.Texto, f.Archivo, f.Observaciones, f.FechaRegistro, f.HoraRegistro
-                }).ToList();
-
-                FilePath = DependencyService.Get<IExportFilesToLocation>().GetFolderFichaTecnica() + $"FichaTecnica_{DateTime.Now:dd_MM_yyyy_HH_mm_ss}.xlsx";
-                MiniExcel.SaveAs(FilePath, filas, overwriteFile: true);
-                UserDialogs.Instance.HideLoading();
-                MessagingCenter.Send(this, "DataExportedSuccessfully");
-            }
-            catch (Exception ex)
-            {
-                UserDialogs.Instance.HideLoading();
-                await Process.ShowErrorMessage(ex, 500);
-            }
+                };
+            }).ToList());
         }
         public ICommand ExportarXlsDev => new RelayCommand(ExportarXlsDevelop);
         async void ExportarXlsDevelop()
+        {
+            // Registros tal como estan guardados, con sus ids
+            await Exportar("FichaTecnicaDev", fichas => fichas);
+        }
+        #endregion
+        #region Methods
+        /// <summary>
+        /// Escribe las filas que filas arma con todos los registros en un libro nombre_fecha.xlsx de
+        /// GetFolderFichaTecnica(); sin registros avisa "NoDataToExport" y no escribe nada.
+        /// </summary>
+        async Task Exportar(string nombre, Func<List<FichaTecnicaCadena>, object> filas)
         {
             try
             {
@@ -170,9 +162,9 @@ namespace CylaNo.ViewModels
                 if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != PermissionStatus.Granted)
                     await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage);
 
-                // Registros tal como estan guardados, con sus ids
-                FilePath = DependencyService.Get<IExportFilesToLocation>().GetFolderFichaTecnica() + $"FichaTecnicaDev_{DateTime.Now:dd_MM_yyyy_HH_mm_ss}.xlsx";
-                MiniExcel.SaveAs(FilePath, response.Result, overwriteFile: true);
+                var datos = filas((List<FichaTecnicaCadena>)response.Result);
+                FilePath = DependencyService.Get<IExportFilesToLocation>().GetFolderFichaTecnica() + $"{nombre}_{DateTime.Now:dd_MM_yyyy_HH_mm_ss}.xlsx";
+                MiniExcel.SaveAs(FilePath, datos, overwriteFile: true);
                 UserDialogs.Instance.HideLoading();
                 MessagingCenter.Send(this, "DataExportedSuccessfully");
             }
@@ -182,8 +174,6 @@ namespace CylaNo.ViewModels
                 await Process.ShowErrorMessage(ex, 500);
             }
         }
-        #endregion
-        #region Methods
         /// <summary>
         /// Al mostrarse la pagina se cargan la sesion y las ordenes de trabajo.
         /// </summary>
