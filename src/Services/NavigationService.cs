@@ -172,9 +172,10 @@ namespace CylaNo.Services
                         if (answer3)
                         {
                             UserDialogs.Instance.ShowLoading("Procesando...", MaskType.Black);
-                            // Deletes everything and then loads the starting data; only the
-                            // reload's message reaches the user.
+                            // Deletes everything, the stored session included, and then loads
+                            // the starting data; only the reload's message reaches the user.
                             Response resDel = dataAccess.DeleteAllDataBase();
+                            dataAccess.DeleteDatoInicial();
                             Response resIni = dataAccess.InitialDataBase();
                             await Process.ShowMessage(App.TitleApp, resIni.Message);
                             mainViewModel.Inicio = new InicioViewModel();

@@ -649,8 +649,8 @@ namespace CylaNo.ViewModels
         /// <summary>
         /// Upsert for a component-level record keyed on work order, span and component, all
         /// taken from the App globals. It requires App.globalOrdenTrabajo and App.globalVano to be
-        /// non-null. On update the existing parameter, subparameter and captured values are kept,
-        /// and only ConDefecto and the timestamp change.
+        /// non-null. On update the existing structure type, sheet, parameter, subparameter and
+        /// captured values are kept, and only ConDefecto and the timestamp change.
         /// </summary>
         private void GuardarFichaTecnicaCadena_Componente(string conDefecto, int _idComponente)
         {
@@ -677,6 +677,8 @@ namespace CylaNo.ViewModels
                         IdVano = App.globalVano.IdVano,
                         IdComponente = _idComponente,
                         IdTipoCadena = App.idxSelectTipoCadena,
+                        IdTipoEstructura = fichaExiste.IdTipoEstructura != 0 ? fichaExiste.IdTipoEstructura : 0,
+                        IdFichaTecnicaGeneral = fichaExiste.IdFichaTecnicaGeneral != 0 ? fichaExiste.IdFichaTecnicaGeneral : 0,
                         IdParametroCadena = fichaExiste.IdParametroCadena != 0 ? fichaExiste.IdParametroCadena : 0,
                         IdSubParametroCadena = fichaExiste.IdSubParametroCadena != 0 ? fichaExiste.IdSubParametroCadena : 0,
                         Numerico = fichaExiste.Numerico != "" ? fichaExiste.Numerico : "",

@@ -20,9 +20,23 @@ namespace CylaNo.ViewModels
         int _selectedIndexLista = -1;
         #endregion
         #region Properties
-        public ObservableCollection<Lista> MiLista { get => _miLista; set => SetValue(ref _miLista, value); }
-        public int SelectedListaPicker { get => _selectedListaPicker; set => SetValue(ref _selectedListaPicker, value); }
-        public int SelectedIndexLista { get => _selectedIndexLista; set => SetValue(ref _selectedIndexLista, value); }
+        public ObservableCollection<Lista> MiLista
+        {
+            set { SetValue(ref _miLista, value); }
+            get { return _miLista; }
+        }
+
+        public int SelectedListaPicker
+        {
+            set { SetValue(ref _selectedListaPicker, value); }
+            get { return _selectedListaPicker; }
+        }
+
+        public int SelectedIndexLista
+        {
+            set { SetValue(ref _selectedIndexLista, value); }
+            get { return _selectedIndexLista; }
+        }
         #endregion
         #region Constructores
         public ListaViewModel(ParametroCadena parametroCadena) : base(null)

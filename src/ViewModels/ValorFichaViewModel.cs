@@ -26,16 +26,66 @@ namespace CylaNo.ViewModels
         bool _isVisibleTipoCadenaPar, _isVisibleTipoEstructuraPar;
         #endregion
         #region Properties
-        public string TxtObservaciones { get => _txtObservaciones; set => SetValue(ref _txtObservaciones, value); }
-        public string Matricula { get => _matricula; set => SetValue(ref _matricula, value); }
-        public string OrdenTrabajoPar { get => _ordenTrabajoPar; set => SetValue(ref _ordenTrabajoPar, value); }
-        public string TipoCadenaPar { get => _tipoCadenaPar; set => SetValue(ref _tipoCadenaPar, value); }
-        public string TipoEstructuraPar { get => _tipoEstructuraPar; set => SetValue(ref _tipoEstructuraPar, value); }
-        public string ComponentePar { get => _componentePar; set => SetValue(ref _componentePar, value); }
-        public string ParCadena { get => _parCadena; set => SetValue(ref _parCadena, value); }
-        public string AuxSubParametro { get => _auxSubParametro; set => SetValue(ref _auxSubParametro, value); }
-        public bool IsVisibleTipoCadenaPar { get => _isVisibleTipoCadenaPar; set => SetValue(ref _isVisibleTipoCadenaPar, value); }
-        public bool IsVisibleTipoEstructuraPar { get => _isVisibleTipoEstructuraPar; set => SetValue(ref _isVisibleTipoEstructuraPar, value); }
+        public string TxtObservaciones
+        {
+            set { SetValue(ref _txtObservaciones, value); }
+            get { return _txtObservaciones; }
+        }
+
+        public string Matricula
+        {
+            set { SetValue(ref _matricula, value); }
+            get { return _matricula; }
+        }
+
+        public string OrdenTrabajoPar
+        {
+            set { SetValue(ref _ordenTrabajoPar, value); }
+            get { return _ordenTrabajoPar; }
+        }
+
+        public string TipoCadenaPar
+        {
+            set { SetValue(ref _tipoCadenaPar, value); }
+            get { return _tipoCadenaPar; }
+        }
+
+        public string TipoEstructuraPar
+        {
+            set { SetValue(ref _tipoEstructuraPar, value); }
+            get { return _tipoEstructuraPar; }
+        }
+
+        public string ComponentePar
+        {
+            set { SetValue(ref _componentePar, value); }
+            get { return _componentePar; }
+        }
+
+        public string ParCadena
+        {
+            set { SetValue(ref _parCadena, value); }
+            get { return _parCadena; }
+        }
+
+        public string AuxSubParametro
+        {
+            set { SetValue(ref _auxSubParametro, value); }
+            get { return _auxSubParametro; }
+        }
+
+        public bool IsVisibleTipoCadenaPar
+        {
+            set { SetValue(ref _isVisibleTipoCadenaPar, value); }
+            get { return _isVisibleTipoCadenaPar; }
+        }
+
+        public bool IsVisibleTipoEstructuraPar
+        {
+            set { SetValue(ref _isVisibleTipoEstructuraPar, value); }
+            get { return _isVisibleTipoEstructuraPar; }
+        }
+
         /// <summary>
         /// El registro ya guardado con la clave 102, o null.
         /// </summary>

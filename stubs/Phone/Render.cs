@@ -80,7 +80,9 @@ namespace Phone
                     var input = (InputView)e;
                     var placeholder = (e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder;
                     var name = string.IsNullOrEmpty(placeholder) ? LabelBefore(e) : placeholder;
-                    Number(lines, targets, indent, new Target { Kind = "entry", Label = name, Element = e }, enabled && !input.IsReadOnly, $"\"{name}\" = {input.Text}");
+                    // A password entry shows one '*' per character, as a phone masks it.
+                    var shown = (e as Entry)?.IsPassword == true ? new string('*', input.Text?.Length ?? 0) : input.Text;
+                    Number(lines, targets, indent, new Target { Kind = "entry", Label = name, Element = e }, enabled && !input.IsReadOnly, $"\"{name}\" = {shown}");
                     return;
                 case Picker p:
                     var title = string.IsNullOrEmpty(p.Title) ? LabelBefore(e) : p.Title;

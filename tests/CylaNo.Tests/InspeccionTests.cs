@@ -131,6 +131,12 @@ namespace CylaNo.Tests
             Screen.Tap("CONDUCTOR");
             Answer("defecto en el Componente", "SI");
             Screen.Back();
+            // A recorded value keeps its sheet.
+            Abrir("CABLE DE GUARDA", "CABLE DE GUARDA", "HEBRAS ROTAS");
+            Screen.Set("Cantidad", "3");
+            Screen.Set("Observaciones", "hebras cortadas");
+            Screen.Tap("Guardar");
+            Screen.Tap("Ir a Componentes");
             Screen.Tap("Revisar Todos");
             Answer("marcar todos los componentes como Revisado o sin observaciones", "SI");
             var filas = Text.Split('\n').Where(l => l.Contains("row")).ToList();
@@ -138,6 +144,7 @@ namespace CylaNo.Tests
             Assert.All(filas, l => Assert.Contains("· REVISADO", l));
             Assert.All(Fichas(), f => Assert.Equal("NO", f.ConDefecto));
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Fichas().Select(f => f.IdComponente).Distinct().OrderBy(c => c));
+            Assert.Equal(("3", 2), Fichas().Where(f => f.IdParametroCadena == 1).Select(f => (f.Numerico, f.IdFichaTecnicaGeneral)).Single());
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace CylaNo.Tests
             Screen.Set("Seleccione una Regional", "ORURO");
             Screen.Tap("Ingresar");
             Told("Introduzca la Contraseña");
-            Screen.Set("Introduzca Contraseña", "voltaria2020");
+            Assert.Contains("entry \"Introduzca Contraseña\" = ************" + Environment.NewLine, Screen.Set("Introduzca Contraseña", "voltaria2020"));
             Screen.Tap("Ingresar");
             Told("Contraseña incorrecta");
             Assert.Contains("== Administrador ==", Screen.Text);
@@ -162,6 +162,8 @@ namespace CylaNo.Tests
             Assert.Contains("== Inicio ==", Screen.Text);
             Assert.False(Data.GetOrdenTrabajos().IsSuccess);
             Assert.False(RecordStored);
+            Assert.False(Data.GetDatoInicial().IsSuccess);
+            Assert.Contains("== Inicio ==", Start());
         }
 
         [Fact]

@@ -38,22 +38,101 @@ namespace CylaNo.ViewModels.Gestor.Opciones
         int _selectedIndexTrabajo;
         #endregion
         #region Properties
-        public string TxtOperacion { get => _txtOperacion; set => SetValue(ref _txtOperacion, value); }
-        public string TxtLinea { get => _txtLinea; set => SetValue(ref _txtLinea, value); }
-        public DateTime DteFechaInicio2 { get => _dteFechaInicio2; set => SetValue(ref _dteFechaInicio2, value); }
-        public DateTime DteFechaFin { get => _dteFechaFin; set => SetValue(ref _dteFechaFin, value); }
-        public ObservableCollection<Regional> RegionalList { get => _regionalList; set => SetValue(ref _regionalList, value); }
-        public ObservableCollection<Personal> PersonalList { get => _personalList; set => SetValue(ref _personalList, value); }
-        public ObservableCollection<Linea> LineaList { get => _lineaList; set => SetValue(ref _lineaList, value); }
-        public ObservableCollection<TipoInspeccion> TrabajoList { get => _trabajoList; set => SetValue(ref _trabajoList, value); }
-        public int SelectedRegionalPicker { get => _selectedRegionalPicker; set => SetValue(ref _selectedRegionalPicker, value); }
-        public int SelectedIndexRegional { get => _selectedIndexRegional; set => SetValue(ref _selectedIndexRegional, value); }
-        public int SelectedPersonalPicker { get => _selectedPersonalPicker; set => SetValue(ref _selectedPersonalPicker, value); }
-        public int SelectedIndexPersonal { get => _selectedIndexPersonal; set => SetValue(ref _selectedIndexPersonal, value); }
-        public int SelectedLineaPicker { get => _selectedLineaPicker; set => SetValue(ref _selectedLineaPicker, value); }
-        public int SelectedIndexLinea { get => _selectedIndexLinea; set => SetValue(ref _selectedIndexLinea, value); }
-        public int SelectedTrabajoPicker { get => _selectedTrabajoPicker; set => SetValue(ref _selectedTrabajoPicker, value); }
-        public int SelectedIndexTrabajo { get => _selectedIndexTrabajo; set => SetValue(ref _selectedIndexTrabajo, value); }
+        public string TxtOperacion
+        {
+            set { SetValue(ref _txtOperacion, value); }
+            get { return _txtOperacion; }
+        }
+
+        public string TxtLinea
+        {
+            set { SetValue(ref _txtLinea, value); }
+            get { return _txtLinea; }
+        }
+
+        public DateTime DteFechaInicio2
+        {
+            set { SetValue(ref _dteFechaInicio2, value); }
+            get { return _dteFechaInicio2; }
+        }
+
+        public DateTime DteFechaFin
+        {
+            set { SetValue(ref _dteFechaFin, value); }
+            get { return _dteFechaFin; }
+        }
+
+        public ObservableCollection<Regional> RegionalList
+        {
+            set { SetValue(ref _regionalList, value); }
+            get { return _regionalList; }
+        }
+
+        public ObservableCollection<Personal> PersonalList
+        {
+            set { SetValue(ref _personalList, value); }
+            get { return _personalList; }
+        }
+
+        public ObservableCollection<Linea> LineaList
+        {
+            set { SetValue(ref _lineaList, value); }
+            get { return _lineaList; }
+        }
+
+        public ObservableCollection<TipoInspeccion> TrabajoList
+        {
+            set { SetValue(ref _trabajoList, value); }
+            get { return _trabajoList; }
+        }
+
+        public int SelectedRegionalPicker
+        {
+            set { SetValue(ref _selectedRegionalPicker, value); }
+            get { return _selectedRegionalPicker; }
+        }
+
+        public int SelectedIndexRegional
+        {
+            set { SetValue(ref _selectedIndexRegional, value); }
+            get { return _selectedIndexRegional; }
+        }
+
+        public int SelectedPersonalPicker
+        {
+            set { SetValue(ref _selectedPersonalPicker, value); }
+            get { return _selectedPersonalPicker; }
+        }
+
+        public int SelectedIndexPersonal
+        {
+            set { SetValue(ref _selectedIndexPersonal, value); }
+            get { return _selectedIndexPersonal; }
+        }
+
+        public int SelectedLineaPicker
+        {
+            set { SetValue(ref _selectedLineaPicker, value); }
+            get { return _selectedLineaPicker; }
+        }
+
+        public int SelectedIndexLinea
+        {
+            set { SetValue(ref _selectedIndexLinea, value); }
+            get { return _selectedIndexLinea; }
+        }
+
+        public int SelectedTrabajoPicker
+        {
+            set { SetValue(ref _selectedTrabajoPicker, value); }
+            get { return _selectedTrabajoPicker; }
+        }
+
+        public int SelectedIndexTrabajo
+        {
+            set { SetValue(ref _selectedIndexTrabajo, value); }
+            get { return _selectedIndexTrabajo; }
+        }
         #endregion
         #region Constructores
         public RegManualOTViewModel()
@@ -64,7 +143,10 @@ namespace CylaNo.ViewModels.Gestor.Opciones
             DteFechaInicio2 = DateTime.Today;
             DteFechaFin = DateTime.Today;
             // Un indice -1 deja los pickers sin seleccion.
-            SelectedIndexRegional = SelectedIndexPersonal = SelectedIndexLinea = SelectedIndexTrabajo = -1;
+            SelectedIndexRegional = -1;
+            SelectedIndexPersonal = -1;
+            SelectedIndexLinea = -1;
+            SelectedIndexTrabajo = -1;
         }
         public RegManualOTViewModel(OrdenTrabajo ordenTrabajo) //Constructor para Editar
         {
