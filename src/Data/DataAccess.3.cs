@@ -178,7 +178,9 @@ namespace CylaNo.Data
                             // With update: false, Add throws if an object with the same primary
                             // key already exists. The outer catch turns that into a failed
                             // Response carrying the exception message.
-                            _realm.Add(personal, update: false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new PersonalRealm { IdPersonal = personal.IdPersonal, Nombre = personal.Nombre, IdRegional = personal.IdRegional }, update: false);
                         });
                         return new Response() { IsSuccess = true, Message = "Registro del Personal Insertado", Result = personal };
                     }
@@ -218,9 +220,8 @@ namespace CylaNo.Data
                     }
                     else
                     {
-                        // IsSuccess is true on both branches. Callers can tell that nothing was
-                        // inserted only by Message and by Result being null.
-                        return new Response() { IsSuccess = true, Message = "No se Registraron todos los datos." };
+                        // Nothing was inserted, so the batch is reported as a failure.
+                        return new Response() { IsSuccess = false, Message = "No se Registraron todos los datos." };
                     }
                 }
             }
@@ -432,7 +433,9 @@ namespace CylaNo.Data
                         // already set on the returned Result.
                         _realm.Write(() =>
                         {
-                            _realm.Add(parametro, update: false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new RegionalRealm { IdRegional = parametro.IdRegional, Nombre = parametro.Nombre, Sigla = parametro.Sigla }, update: false);
                         });
                         return new Response() { IsSuccess = true, Message = "Registro de la Regional Insertado", Result = parametro };
                     }
@@ -469,7 +472,7 @@ namespace CylaNo.Data
                     }
                     else
                     {
-                        return new Response() { IsSuccess = true, Message = "No se Registraron todos los datos." };
+                        return new Response() { IsSuccess = false, Message = "No se Registraron todos los datos." };
                     }
                 }
             }
@@ -609,7 +612,9 @@ namespace CylaNo.Data
                 {
                     _realm.Write(() =>
                     {
-                        _realm.Add(datoInicial, update: false);
+                        // A copy is stored, so the caller's object, returned as Result, stays readable
+                        // once the instance is disposed.
+                        _realm.Add(new DatoInicialRealm { IdRegional = datoInicial.IdRegional, IdPersonal = datoInicial.IdPersonal, IsAdmin = datoInicial.IsAdmin }, update: false);
                     });
                     return new Response() { IsSuccess = true, Message = "Dato Inicial Insertado", Result = datoInicial };
                 }
@@ -623,9 +628,7 @@ namespace CylaNo.Data
         {
             try
             {
-                // This Realm instance is opened without a using block, unlike the others in this
-                // class.
-                var db = Realm.GetInstance(dbName);
+                using (var db = Realm.GetInstance(dbName))
                 using (var tran = db.BeginWrite())
                 {
                     try
@@ -793,7 +796,16 @@ namespace CylaNo.Data
                         }
                         _realm.Write(() =>
                         {
-                            _realm.Add(parametro, update: false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new LineaRealm
+                            {
+                                IdLinea = parametro.IdLinea,
+                                Nombre = parametro.Nombre,
+                                Matricula = parametro.Matricula,
+                                IdRegional = parametro.IdRegional,
+                                Sigla = parametro.Sigla
+                            }, update: false);
                         });
                         return new Response() { IsSuccess = true, Message = "Registro de la Linea Insertado", Result = parametro };
                     }
@@ -830,7 +842,7 @@ namespace CylaNo.Data
                     }
                     else
                     {
-                        return new Response() { IsSuccess = true, Message = "No se Registraron todos los datos." };
+                        return new Response() { IsSuccess = false, Message = "No se Registraron todos los datos." };
                     }
                 }
             }

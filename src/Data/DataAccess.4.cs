@@ -286,7 +286,20 @@ namespace CylaNo.Data
                             // With update: false, Realm refuses an object whose primary key is
                             // already stored. The exception reaches the outer catch and comes back
                             // as a failure.
-                            _realm.Add(parametro, update: false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new OrdenTrabajoRealm
+                            {
+                                IdOrdenTrabajoInterno = parametro.IdOrdenTrabajoInterno,
+                                IdOrdenTrabajoDetalle = parametro.IdOrdenTrabajoDetalle,
+                                IdOrdenTrabajo = parametro.IdOrdenTrabajo,
+                                IdTipoInspeccion = parametro.IdTipoInspeccion,
+                                IdLinea = parametro.IdLinea,
+                                IdPersonal = parametro.IdPersonal,
+                                FechaInicio = parametro.FechaInicio,
+                                FechaFin = parametro.FechaFin,
+                                NumOrdenTrabajo = parametro.NumOrdenTrabajo
+                            }, update: false);
                         });
 
                         // The returned record carries the numbers assigned above.
@@ -334,9 +347,8 @@ namespace CylaNo.Data
                     }
                     else
                     {
-                        // When nothing was stored the flag still stays true, and only the message
-                        // tells the caller.
-                        return new Response { IsSuccess = true, Message = "No se Registraron todos los datos de la Orden de Trabajo, revise el proceso por favor." };
+                        // Nothing was inserted, so the batch is reported as a failure.
+                        return new Response { IsSuccess = false, Message = "No se Registraron todos los datos de la Orden de Trabajo, revise el proceso por favor." };
                     }
 
                 }
@@ -547,7 +559,9 @@ namespace CylaNo.Data
                         }
                         _realm.Write(() =>
                         {
-                            _realm.Add(parametro, update: false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new TipoInspeccionRealm { IdTipoInspeccion = parametro.IdTipoInspeccion, Nombre = parametro.Nombre }, update: false);
                         });
 
                         return new Response { IsSuccess = true, Message = "Registro del Tipo de Inspeccion Insertado", Result = parametro };
@@ -590,7 +604,7 @@ namespace CylaNo.Data
                     }
                     else
                     {
-                        return new Response { IsSuccess = true, Message = "No se Registraron todos los datos." };
+                        return new Response { IsSuccess = false, Message = "No se Registraron todos los datos." };
                     }
 
                 }

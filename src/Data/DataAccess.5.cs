@@ -248,7 +248,25 @@ namespace CylaNo.Data
                             // already exists. That can only happen with a caller-supplied id, and
                             // the outer catch turns it into a failed response carrying the
                             // exception message.
-                            _realm.Add(parametro, update: false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new VanoRealm
+                            {
+                                IdVano = parametro.IdVano,
+                                Matricula = parametro.Matricula,
+                                IdLinea = parametro.IdLinea,
+                                Longitud = parametro.Longitud,
+                                Orden = parametro.Orden,
+                                CoordenadasS = parametro.CoordenadasS,
+                                CoordenadasW = parametro.CoordenadasW,
+                                TipoTerna = parametro.TipoTerna,
+                                TipoEstructura = parametro.TipoEstructura,
+                                ModeloEstructura = parametro.ModeloEstructura,
+                                NroCadenas = parametro.NroCadenas,
+                                Latitude = parametro.Latitude,
+                                Longitude = parametro.Longitude,
+                                Altitude = parametro.Altitude
+                            }, update: false);
                         });
 
                         return new Response
@@ -302,9 +320,8 @@ namespace CylaNo.Data
                         }
                     }
 
-                    // IsSuccess is true whether or not anything was inserted; only Message tells
-                    // the two cases apart. Result is the whole input list, including rejected
-                    // items.
+                    // IsSuccess is true only when something was inserted. Result is the whole
+                    // input list, including rejected items.
                     if (contInsert > 0)
                     {
                         return new Response
@@ -318,7 +335,7 @@ namespace CylaNo.Data
                     {
                         return new Response
                         {
-                            IsSuccess = true,
+                            IsSuccess = false,
                             Message = "No se Registraron todos los datos."
                         };
                     }
@@ -713,7 +730,9 @@ namespace CylaNo.Data
                         {
                             // With update: false, a caller-supplied IdComponente that already
                             // exists makes Add throw, which ends as a failed response.
-                            _realm.Add(parametro, update: false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new ComponenteRealm { IdComponente = parametro.IdComponente, Descripcion = parametro.Descripcion }, update: false);
                         });
 
                         return new Response
@@ -765,8 +784,7 @@ namespace CylaNo.Data
                         }
                     }
 
-                    // As in InsertVanos, the response is a success even when nothing was inserted;
-                    // only Message differs.
+                    // As in InsertVanos, the response is a success only when something was inserted.
                     if (contInsert > 0)
                     {
                         return new Response
@@ -780,7 +798,7 @@ namespace CylaNo.Data
                     {
                         return new Response
                         {
-                            IsSuccess = true,
+                            IsSuccess = false,
                             Message = "No se Registraron todos los datos."
                         };
                     }
@@ -1154,7 +1172,15 @@ namespace CylaNo.Data
                         {
                             // With update: false, a caller-supplied id that already exists makes
                             // Add throw, which ends as a failed response.
-                            _realm.Add(parametro, update: false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new FichaTecnicaGeneralRealm
+                            {
+                                IdFichaTecnicaGeneral = parametro.IdFichaTecnicaGeneral,
+                                IdComponente = parametro.IdComponente,
+                                NombreFichaTecnica = parametro.NombreFichaTecnica,
+                                SiglaFichaTecnica = parametro.SiglaFichaTecnica
+                            }, update: false);
                         });
 
                         return new Response

@@ -41,11 +41,11 @@ namespace CylaNo.Data
                     else
                     {
                         // When nothing was inserted, including for an empty list, IsSuccess is
-                        // still true and Result stays unset. A null list throws in the loop and
+                        // false and Result stays unset. A null list throws in the loop and
                         // ends in the catch.
                         return new Response()
                         {
-                            IsSuccess = true,
+                            IsSuccess = false,
                             Message = "No se Registraron todos los datos."
                         };
                     }
@@ -481,7 +481,16 @@ namespace CylaNo.Data
                             // With update set to false, an id that is already stored makes Add
                             // throw. That ends in the outer catch with IsSuccess false and the
                             // exception text.
-                            _realm.Add(parametro, false);
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new SubParametroCadenaRealm
+                            {
+                                IdSubParametroCadena = parametro.IdSubParametroCadena,
+                                IdParametroCadena = parametro.IdParametroCadena,
+                                Descripcion = parametro.Descripcion,
+                                Tipo = parametro.Tipo,
+                                Orden = parametro.Orden
+                            }, false);
                         });
                         return new Response()
                         {
@@ -541,7 +550,7 @@ namespace CylaNo.Data
                     {
                         return new Response()
                         {
-                            IsSuccess = true,
+                            IsSuccess = false,
                             Message = "No se Registraron todos los datos."
                         };
                     }

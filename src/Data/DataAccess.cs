@@ -18,23 +18,24 @@ namespace CylaNo.Data
         /// </summary>
         public Response DeleteAllDataBase()
         {
-            // Steps after a throwing delete are skipped, so earlier tables stay emptied while
-            // later ones keep their rows.
+            // Steps after a failing delete are skipped, so earlier tables stay emptied while
+            // later ones keep their rows; the failing delete's response is returned.
             try
             {
-                this.DeleteRegionales();
-                this.DeletePersonales();
-                this.DeleteTipoInspeccion();
-                this.DeleteLineas();
-                this.DeleteOrdenTrabajos();
-                this.DeleteVanos();
-                this.DeleteComponentes();
-                this.DeleteFichasTecnicasGeneral();
-                this.DeleteTipoCadenas();
-                this.DeleteTipoEstructuras();
-                this.DeleteParametroCadenas();
-                this.DeleteSubParametroCadenas();
-                this.DeleteFichaTecnicaCadenas();
+                Response res = this.DeleteRegionales();
+                if (res.IsSuccess) res = this.DeletePersonales();
+                if (res.IsSuccess) res = this.DeleteTipoInspeccion();
+                if (res.IsSuccess) res = this.DeleteLineas();
+                if (res.IsSuccess) res = this.DeleteOrdenTrabajos();
+                if (res.IsSuccess) res = this.DeleteVanos();
+                if (res.IsSuccess) res = this.DeleteComponentes();
+                if (res.IsSuccess) res = this.DeleteFichasTecnicasGeneral();
+                if (res.IsSuccess) res = this.DeleteTipoCadenas();
+                if (res.IsSuccess) res = this.DeleteTipoEstructuras();
+                if (res.IsSuccess) res = this.DeleteParametroCadenas();
+                if (res.IsSuccess) res = this.DeleteSubParametroCadenas();
+                if (res.IsSuccess) res = this.DeleteFichaTecnicaCadenas();
+                if (!res.IsSuccess) return res;
 
                 return new Response
                 {

@@ -55,7 +55,30 @@ namespace CylaNo.Data
 
                     realm.Write(() =>
                     {
-                        realm.Add(parametro, update: false);
+                        // A copy is stored, so the caller's object, returned as Result, stays readable
+                        // once the instance is disposed.
+                        realm.Add(new FichaTecnicaCadenaRealm
+                        {
+                            IdFichaTecnicaCadena = parametro.IdFichaTecnicaCadena,
+                            IdOrdenTrabajoInterno = parametro.IdOrdenTrabajoInterno,
+                            IdParametroCadena = parametro.IdParametroCadena,
+                            IdSubParametroCadena = parametro.IdSubParametroCadena,
+                            IdComponente = parametro.IdComponente,
+                            IdFichaTecnicaGeneral = parametro.IdFichaTecnicaGeneral,
+                            IdTipoCadena = parametro.IdTipoCadena,
+                            IdTipoEstructura = parametro.IdTipoEstructura,
+                            IdOrdenTrabajoDetalle = parametro.IdOrdenTrabajoDetalle,
+                            IdOrdenTrabajo = parametro.IdOrdenTrabajo,
+                            IdVano = parametro.IdVano,
+                            ConDefecto = parametro.ConDefecto,
+                            FechaRegistro = parametro.FechaRegistro,
+                            HoraRegistro = parametro.HoraRegistro,
+                            Numerico = parametro.Numerico,
+                            Lista = parametro.Lista,
+                            Archivo = parametro.Archivo,
+                            Texto = parametro.Texto,
+                            Observaciones = parametro.Observaciones
+                        }, update: false);
                     });
 
                     return new Response { IsSuccess = true, Message = "Registro de la Ficha Tecnica Insertado", Result = parametro };

@@ -40,11 +40,10 @@ namespace CylaNo.Data
                     }
                     else
                     {
-                        // This branch also reports IsSuccess = true. Callers can only tell that
-                        // nothing was inserted from Result being left null.
+                        // Nothing was inserted, so the batch is reported as a failure.
                         return new Response
                         {
-                            IsSuccess = true,
+                            IsSuccess = false,
                             Message = "No se Registraron todos los datos."
                         };
                     }

@@ -44,6 +44,7 @@ namespace CylaNo.Data
                             data = new ParametroCadena()
                             {
                                 IdParametroCadena = parametros.IdParametroCadena,
+                                IdFichaTecnicaGeneral = parametros.IdFichaTecnicaGeneral,
                                 Descripcion = parametros.Descripcion,
                                 Orden = parametros.Orden,
                                 Tipo = parametros.Tipo
@@ -237,7 +238,16 @@ namespace CylaNo.Data
                         {
                             // With update: false, Realm throws rather than overwrite an object
                             // with the same primary key, and the outer catch reports the message.
-                            _realm.Add(parametro, update: false);                
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new ParametroCadenaRealm
+                            {
+                                IdParametroCadena = parametro.IdParametroCadena,
+                                IdFichaTecnicaGeneral = parametro.IdFichaTecnicaGeneral,
+                                Descripcion = parametro.Descripcion,
+                                Orden = parametro.Orden,
+                                Tipo = parametro.Tipo
+                            }, update: false);
                         });
                         return new Response
                         {

@@ -176,7 +176,15 @@ namespace CylaNo.Data
                             // With update: false, Add does not overwrite an object that has the
                             // same primary key. Realm throws instead, and the outer catch returns
                             // the message.
-                            _realm.Add(parametro, update: false);                
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new TipoCadenaRealm
+                            {
+                                IdTipoCadena = parametro.IdTipoCadena,
+                                Descripcion = parametro.Descripcion,
+                                NroCadenas = parametro.NroCadenas,
+                                SiglaTipoCadena = parametro.SiglaTipoCadena
+                            }, update: false);
                         });
                         // Result is the caller's own object, which now carries the assigned id.
                         return new Response
@@ -239,11 +247,10 @@ namespace CylaNo.Data
                     }
                     else
                     {
-                        // This still reports IsSuccess = true. Only the missing Result shows that
-                        // nothing was inserted.
+                        // Nothing was inserted, so the batch is reported as a failure.
                         return new Response
                         {
-                            IsSuccess = true,
+                            IsSuccess = false,
                             Message = "No se Registraron todos los datos."
                         };
                     }

@@ -170,7 +170,9 @@ namespace CylaNo.Data
                         {
                             // With update: false, Realm throws rather than overwrite an object
                             // with the same primary key, and the outer catch reports it.
-                            _realm.Add(parametro, update: false);                
+                            // A copy is stored, so the caller's object, returned as Result, stays readable
+                            // once the instance is disposed.
+                            _realm.Add(new TipoEstructuraRealm { IdTipoEstructura = parametro.IdTipoEstructura, Descripcion = parametro.Descripcion }, update: false);
                         });
                         // Result is the caller's object, which now carries the assigned id.
                         return new Response
@@ -233,11 +235,10 @@ namespace CylaNo.Data
                     }
                     else
                     {
-                        // This also reports IsSuccess = true. Only the null Result shows that
-                        // nothing was inserted.
+                        // Nothing was inserted, so the batch is reported as a failure.
                         return new Response
                         {
-                            IsSuccess = true,
+                            IsSuccess = false,
                             Message = "No se Registraron todos los datos."
                         };
                     }

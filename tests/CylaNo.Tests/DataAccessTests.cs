@@ -51,6 +51,9 @@ namespace CylaNo.Tests
             var regionales = (List<Regional>)data.GetRegionales().Result;
             Assert.Equal(new[] { "BENI", "COCHABAMBA", "LA PAZ", "ORURO" }, regionales.Select(r => r.Nombre));
             Assert.Equal(4, ((List<TipoEstructura>)data.GetTipoEstructuras().Result).Count);
+            // A batch of sheets that are all stored already stores nothing and says so.
+            var hojas = new List<FichaTecnicaGeneralRealm> { new FichaTecnicaGeneralRealm { IdComponente = 1, NombreFichaTecnica = "CABLE DE GUARDA" } };
+            Assert.False(data.InsertFichasTecnicasGeneral(hojas).IsSuccess);
         }
 
         [Fact]
