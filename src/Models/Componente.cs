@@ -109,9 +109,7 @@ namespace CylaNo.Models
             }
             catch (Exception err)
             {
-                // Rethrowing from an async void cannot be caught by the caller. Only the message
-                // survives, and the stack trace is lost.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 

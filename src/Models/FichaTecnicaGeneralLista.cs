@@ -54,9 +54,7 @@ namespace CylaNo.Models
             }
             catch (Exception err)
             {
-                // Only the message text is kept, and from async void this rethrow reaches no
-                // caller.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 

@@ -70,15 +70,15 @@ namespace CylaNo.Models
         }
 
         /// <summary>
-        /// async void because it runs from a RelayCommand; an exception rethrown here cannot be
-        /// awaited by the caller.
+        /// async void because it runs from a RelayCommand; its errors are shown to the user here,
+        /// since no caller can await it.
         /// </summary>
         private async void SelectParCadena()
         {
             try
             {
                 //VALIDAR TIPO CADENA/ESTRUCTURA
-                if (App.globalComponente.IdComponente == 2) //CADENA
+                if (App.globalComponente?.IdComponente == 2) //CADENA
                 {
                     if (App.idxSelectTipoCadena <= 0) //NO HA SELCCIONADO TIPO CADENA
                     {
@@ -86,7 +86,7 @@ namespace CylaNo.Models
                         return;
                     }
                 }
-                else if (App.globalComponente.IdComponente == 4) //TORRE
+                else if (App.globalComponente?.IdComponente == 4) //TORRE
                 {
                     if (App.idxSelectTipoEstructura <= 0) //NO HA SELCCIONADO TIPO ESTRUCTURA
                     {
@@ -198,8 +198,7 @@ namespace CylaNo.Models
             }
             catch (Exception err)
             {
-                // Only the message is kept; the original exception type and stack trace are lost.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 

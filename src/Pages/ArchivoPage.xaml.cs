@@ -25,7 +25,7 @@ namespace CylaNo.Pages
                 btnTomarFoto.Clicked += async (sender, args) =>
                 {
                     if (App.globalListOrdenTrabajo != null && App.globalListOrdenTrabajo.Count > 0 && App.globalOrdenTrabajo != null &&
-                        App.globalVano != null && App.globalComponente != null && App.globalParametroCadena != null)
+                        App.globalVano != null && App.globalComponente != null && App.globalFichaTecnicaGeneral != null && App.globalParametroCadena != null)
                     {
                         await CrossMedia.Current.Initialize();
                         if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
@@ -50,17 +50,14 @@ namespace CylaNo.Pages
                         if (file == null)
                             return;
 
-                        Imagen.Source = ImageSource.FromStream(() =>
-                        {
-                            return file.GetStream();
-                        });
-
                         string pathTempFile = file.Path;
                         string pathDestination = DependencyService.Get<IExportFilesToLocation>().GetFolderTemp() + fileName;
                         if (File.Exists(file.Path))
                         {
                             DependencyService.Get<IFileManager>().MoveFile(pathTempFile, pathDestination);
                         }
+                        // The preview reads the photo where it was moved to.
+                        Imagen.Source = ImageSource.FromFile(pathDestination);
                         await DisplayAlert(App.TitleApp, "Archivo almacenado en: " + pathDestination, "Aceptar");
                         file.Dispose();
                         App.globalSavedArchivo = true;

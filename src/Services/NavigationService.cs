@@ -152,10 +152,9 @@ namespace CylaNo.Services
                                 var resetFicha = dataAccess.DeleteFichaTecnicaCadenas();
 
                                 // The success message needs both deletes to succeed; otherwise
-                                // only the work order result's message is shown, even when the
-                                // technical sheet delete was the one that failed.
+                                // the message of the delete that failed is shown.
                                 if (resetOT.IsSuccess && resetFicha.IsSuccess) await Process.ShowMessage(App.TitleApp, "Se vació todos los registros de Órdenes de Trabajos");
-                                else await Process.ShowMessage(App.TitleApp, resetOT.Message);
+                                else await Process.ShowMessage(App.TitleApp, resetOT.IsSuccess ? resetFicha.Message : resetOT.Message);
                                 // The loading mask stays up until the result dialog above is
                                 // dismissed.
                                 UserDialogs.Instance.HideLoading();
@@ -173,10 +172,11 @@ namespace CylaNo.Services
                         {
                             UserDialogs.Instance.ShowLoading("Procesando...", MaskType.Black);
                             // Deletes everything, the stored session included, and then loads
-                            // the starting data; only the reload's message reaches the user.
+                            // the starting data; a failed delete loads nothing and its message
+                            // reaches the user instead of the reload's.
                             Response resDel = dataAccess.DeleteAllDataBase();
                             dataAccess.DeleteDatoInicial();
-                            Response resIni = dataAccess.InitialDataBase();
+                            Response resIni = resDel.IsSuccess ? dataAccess.InitialDataBase() : resDel;
                             await Process.ShowMessage(App.TitleApp, resIni.Message);
                             mainViewModel.Inicio = new InicioViewModel();
                             // The root page is replaced rather than pushed, which drops the whole

@@ -173,9 +173,8 @@ namespace CylaNo.ViewModels
                 }
 
                 // The lookup below dereferences App.globalComponente, App.globalParametroCadena
-                // and App.globalVano. The insert branch also reads App.globalSubParametroCadena
-                // and App.globalFichaTecnicaGeneral. All of them must be non-null on any path that
-                // reaches those lines.
+                // and App.globalVano. The insert branch also reads App.globalFichaTecnicaGeneral.
+                // All of them must be non-null on any path that reaches those lines.
                 if ((App.globalListOrdenTrabajo != null && App.globalListOrdenTrabajo.Count > 0 && App.globalOrdenTrabajo != null && App.globalVano != null && App.globalComponente != null && App.globalParametroCadena != null) || App.globalSubParametroCadena!=null)
                 {
                     int auxIdFichaTecnicaCadena = 0;
@@ -222,9 +221,8 @@ namespace CylaNo.ViewModels
                     }
                     else
                     {
-                        // IdFichaTecnicaCadena is 0 on insert. IdSubParametroCadena comes from
-                        // App.globalSubParametroCadena, not ObjSubParametroCadena, so it can
-                        // differ from the key that was used in the lookup.
+                        // IdFichaTecnicaCadena is 0 on insert. IdSubParametroCadena is the one
+                        // used in the lookup, so the next save finds this record.
                         dataAccess.InsertFichaTecnicaCadena(new FichaTecnicaCadenaRealm()
                         {
                             IdFichaTecnicaCadena = 0,
@@ -235,7 +233,7 @@ namespace CylaNo.ViewModels
                             IdComponente = App.globalComponente.IdComponente,
                             IdTipoCadena = App.idxSelectTipoCadena,
                             IdParametroCadena = App.globalParametroCadena.IdParametroCadena,
-                            IdSubParametroCadena = App.globalSubParametroCadena.IdSubParametroCadena,
+                            IdSubParametroCadena = (ObjSubParametroCadena == null ? 0 : ObjSubParametroCadena.IdSubParametroCadena),
                             ConDefecto = "SI",
                             FechaRegistro = DateTime.Now.ToShortDateString(),
                             HoraRegistro = DateTime.Now.ToLongTimeString(),
@@ -272,9 +270,7 @@ namespace CylaNo.ViewModels
             }
             catch (Exception err)
             {
-                // The new exception keeps only the message and drops the original type and stack
-                // trace. Because the method is async void, no caller can catch it.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 
@@ -299,7 +295,7 @@ namespace CylaNo.ViewModels
             }
             catch (Exception err)
             {
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 

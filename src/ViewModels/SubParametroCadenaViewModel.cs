@@ -250,6 +250,8 @@ namespace CylaNo.ViewModels
                 // rather than a null one.
                 ListaSubParCadena = new ObservableCollection<SubParametroCadena>();
                 Response res = dataAccess.GetSubParametroCadenas();
+                // Hidden before either message below, so no mask stays over it while it waits.
+                UserDialogs.Instance.HideLoading();
                 if (res.IsSuccess)
                 {
                     // All sub-parameters are fetched and then filtered in memory by the parent
@@ -267,9 +269,6 @@ namespace CylaNo.ViewModels
                 }
                 else
                     await Process.ShowMessage(App.TitleApp, res.Message);
-                // Hidden on both paths, because this async void method catches and reports its own
-                // errors.
-                UserDialogs.Instance.HideLoading();
             }
             catch (Exception ex)
             {

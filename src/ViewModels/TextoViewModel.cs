@@ -503,7 +503,7 @@ namespace CylaNo.ViewModels
                             IdComponente = App.globalComponente.IdComponente,
                             IdTipoCadena = App.idxSelectTipoCadena,
                             IdParametroCadena = App.globalParametroCadena.IdParametroCadena,
-                            IdSubParametroCadena = App.globalSubParametroCadena.IdSubParametroCadena,
+                            IdSubParametroCadena = ObjSubParametroCadena == null ? 0 : ObjSubParametroCadena.IdSubParametroCadena,
                             ConDefecto = "SI",
                             FechaRegistro = DateTime.Now.ToShortDateString(),
                             HoraRegistro = DateTime.Now.ToLongTimeString(),
@@ -547,7 +547,7 @@ namespace CylaNo.ViewModels
             }
             catch (Exception err)
             {
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 
@@ -571,7 +571,7 @@ namespace CylaNo.ViewModels
             }
             catch (Exception err)
             {
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 

@@ -218,6 +218,7 @@ namespace CylaNo.Tests
         [Fact]
         public void SubParametroOpensThePageOfItsTipoAndKeysTheValue()
         {
+            Parametro(8, 2, "TENSORES", "");
             Componentes();
             Abrir("CABLE DE GUARDA", "CABLE DE GUARDA", "EMPALMES");
             Assert.StartsWith("== Sub Parametros ==", Text);
@@ -228,6 +229,11 @@ namespace CylaNo.Tests
             Assert.StartsWith("== Sub Parametros ==", Text);
             var f = Fichas().Single(x => x.IdParametroCadena == 5);
             Assert.Equal(("dos flojos", 1), (f.Texto, f.IdSubParametroCadena));
+            // A parameter without sub-parameters says so, with no loading mask left over the message.
+            Screen.Back();
+            Screen.Tap("TENSORES");
+            Assert.Contains("No se encontraron registros de SubParametros con el Parametro: TENSORES", Screen.Dialog);
+            Assert.DoesNotContain("LOADING", Text);
         }
 
         [Fact]
