@@ -76,14 +76,16 @@ namespace CylaNo.Tests
             if (parametro != null) Screen.Tap(parametro);
         }
 
-        /// <summary>On from the parameters: a sub-parameter opened and left, the parameter's page, CONDUCTOR opened from it, back and Guardar.</summary>
-        static void GuardarTrasSubParametro(string parametro)
+        /// <summary>On from the parameters: a sub-parameter opened and left, the parameter's page with a value, CONDUCTOR opened from it, back and Guardar.</summary>
+        static void GuardarTrasSubParametro(string parametro, string campo, string valor)
         {
             Screen.Tap("EMPALMES");
             Screen.Tap("EMPALMES FLOJOS");
             Screen.Back();
             Screen.Back();
             Screen.Tap(parametro);
+            Screen.Set(campo, valor);
+            Screen.Set("Observaciones", "otra vez");
             Screen.Tap("Ir a Componentes");
             Screen.Tap("CONDUCTOR");
             Answer("defecto en el Componente", "SI");
@@ -214,7 +216,7 @@ namespace CylaNo.Tests
             var f = Fichas().Single(x => x.IdParametroCadena == 1);
             Assert.Equal(("3", "hebras cortadas", 0, 2, "SI"), (f.Numerico, f.Observaciones, f.IdSubParametroCadena, f.IdFichaTecnicaGeneral, f.ConDefecto));
             // A new record is keyed as it is looked up, without the sub-parameter opened before.
-            GuardarTrasSubParametro("HEBRAS ROTAS");
+            GuardarTrasSubParametro("HEBRAS ROTAS", "Cantidad", "4");
             Assert.Equal(0, Fichas().Single(x => (x.IdComponente, x.IdParametroCadena) == (3, 1)).IdSubParametroCadena);
             Assert.Empty(Screen.Errors);
         }
@@ -231,7 +233,7 @@ namespace CylaNo.Tests
             Assert.Contains("row \"COMENTARIO · Tipo: TEXTO · REVISADO\"", Text);
             var f = Fichas().Single(x => x.IdParametroCadena == 3);
             Assert.Equal(("sin novedad", 0), (f.Texto, f.IdSubParametroCadena));
-            GuardarTrasSubParametro("COMENTARIO");
+            GuardarTrasSubParametro("COMENTARIO", "Tipo (Texto)", "otra");
             Assert.Equal(0, Fichas().Single(x => (x.IdComponente, x.IdParametroCadena) == (3, 3)).IdSubParametroCadena);
             Assert.Empty(Screen.Errors);
         }
