@@ -76,6 +76,24 @@ namespace CylaNo.Tests
             if (parametro != null) Screen.Tap(parametro);
         }
 
+        /// <summary>On from the parameters: a sub-parameter opened and left, the parameter's page with a value, CONDUCTOR opened from it, back and Guardar.</summary>
+        static void GuardarTrasSubParametro(string parametro, string campo, string valor)
+        {
+            Screen.Tap("EMPALMES");
+            Screen.Tap("EMPALMES FLOJOS");
+            Screen.Back();
+            Screen.Back();
+            Screen.Tap(parametro);
+            Screen.Set(campo, valor);
+            Screen.Set("Observaciones", "otra vez");
+            Screen.Tap("Ir a Componentes");
+            Screen.Tap("CONDUCTOR");
+            Answer("defecto en el Componente", "SI");
+            Screen.Back();
+            Screen.Back();
+            Screen.Tap("Guardar");
+        }
+
         [Fact]
         public void ProcesarOTNeedsACheckedOrderAndOpensTheVanosOfItsLine()
         {
@@ -197,6 +215,9 @@ namespace CylaNo.Tests
             Assert.Contains("row \"HEBRAS ROTAS · Tipo: NUMERICO · REVISADO\"", Text);
             var f = Fichas().Single(x => x.IdParametroCadena == 1);
             Assert.Equal(("3", "hebras cortadas", 0, 2, "SI"), (f.Numerico, f.Observaciones, f.IdSubParametroCadena, f.IdFichaTecnicaGeneral, f.ConDefecto));
+            // A new record is keyed as it is looked up, without the sub-parameter opened before.
+            GuardarTrasSubParametro("HEBRAS ROTAS", "Cantidad", "4");
+            Assert.Equal(0, Fichas().Single(x => (x.IdComponente, x.IdParametroCadena) == (3, 1)).IdSubParametroCadena);
             Assert.Empty(Screen.Errors);
         }
 
@@ -212,12 +233,15 @@ namespace CylaNo.Tests
             Assert.Contains("row \"COMENTARIO · Tipo: TEXTO · REVISADO\"", Text);
             var f = Fichas().Single(x => x.IdParametroCadena == 3);
             Assert.Equal(("sin novedad", 0), (f.Texto, f.IdSubParametroCadena));
+            GuardarTrasSubParametro("COMENTARIO", "Tipo (Texto)", "otra");
+            Assert.Equal(0, Fichas().Single(x => (x.IdComponente, x.IdParametroCadena) == (3, 3)).IdSubParametroCadena);
             Assert.Empty(Screen.Errors);
         }
 
         [Fact]
         public void SubParametroOpensThePageOfItsTipoAndKeysTheValue()
         {
+            Parametro(8, 2, "TENSORES", "");
             Componentes();
             Abrir("CABLE DE GUARDA", "CABLE DE GUARDA", "EMPALMES");
             Assert.StartsWith("== Sub Parametros ==", Text);
@@ -228,6 +252,11 @@ namespace CylaNo.Tests
             Assert.StartsWith("== Sub Parametros ==", Text);
             var f = Fichas().Single(x => x.IdParametroCadena == 5);
             Assert.Equal(("dos flojos", 1), (f.Texto, f.IdSubParametroCadena));
+            // A parameter without sub-parameters says so, with no loading mask left over the message.
+            Screen.Back();
+            Screen.Tap("TENSORES");
+            Assert.Contains("No se encontraron registros de SubParametros con el Parametro: TENSORES", Screen.Dialog);
+            Assert.DoesNotContain("LOADING", Text);
         }
 
         [Fact]
