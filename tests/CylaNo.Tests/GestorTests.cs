@@ -243,5 +243,27 @@ namespace CylaNo.Tests
             Assert.Contains("row \"CABLE DE GUARDA\"", Text);
             Assert.Equal(antes, Stored("Componentes"));
         }
+
+        /// <summary>Importar refuses a file with a null list or an item lacking a field and keeps the rows; it reports rows the store rejects.</summary>
+        [Theory]
+        [InlineData("Regionales", "[{\"IdRegional\":9,\"Nombre\":\"PANDO\"}]", "no contiene datos válidos")]
+        [InlineData("Usuarios", "null", "no contiene datos válidos")]
+        [InlineData("Lineas", "[{\"IdLinea\":7,\"Nombre\":\"A\"}]", "no contiene datos válidos")]
+        [InlineData("Vanos", "null", "no contiene datos válidos")]
+        [InlineData("Componentes", "[{\"IdComponente\":9}]", "no contiene datos válidos")]
+        [InlineData("Parametros", "[{\"IdParametroCadena\":9,\"Descripcion\":\"X\"}]", "no contiene datos válidos")]
+        [InlineData("SubParametros", "null", "no contiene datos válidos")]
+        [InlineData("Lineas", "[{\"IdLinea\":7,\"Nombre\":\"A\",\"Matricula\":\"A\"},{\"IdLinea\":7,\"Nombre\":\"B\",\"Matricula\":\"B\"}]", "No se importaron 1 registros de Lineas")]
+        public void ImportarArchivoInvalidoConservaLasFilasYRechazosSeDicen(string catalogo, string json, string mensaje)
+        {
+            Linea(); Vano(1, "1A1V1 001"); Parametro(500, "PRIMERO"); SubParametro(71, 500, "SUB UNO", "TEXTO");
+            Open(catalogo);
+            var antes = Stored(catalogo).ToList();
+            File.WriteAllText(Path.Combine(Home, catalogo + ".json"), json);
+            Tap("Importar"); Answer("si");
+            Assert.Contains(mensaje, Dialog);
+            Ok();
+            Assert.Equal(mensaje.StartsWith("No se") ? new List<string> { "A" } : antes, Stored(catalogo));
+        }
     }
 }

@@ -141,35 +141,40 @@ namespace CylaNo.ViewModels.Gestor
 
                     if (System.IO.File.Exists(pathSource))
                     {
+                        int rechazados = 0;
                         using (System.IO.StreamReader reader = new System.IO.StreamReader(pathSource))
                         {
                             string jsonData = reader.ReadToEnd();
                             System.Collections.Generic.List<ComponenteLista> auxList = JsonConvert.DeserializeObject<System.Collections.Generic.List<ComponenteLista>>(jsonData);
 
-                            // Stored data is deleted only after the file has been read and parsed,
-                            // so a missing file or bad JSON leaves the old data in place. A
-                            // failure during the inserts, though, leaves a partial set.
+                            // Stored data is deleted only after the file has been read, parsed and
+                            // found to hold a list whose items all have a Descripcion, so a missing
+                            // file, bad JSON, a null list or an item without Descripcion leaves the
+                            // old data in place.
+                            if (auxList == null || auxList.Exists(a => a?.Descripcion == null))
+                            {
+                                await Process.ShowMessage(App.TitleApp, "El archivo de datos para Componentes no contiene datos válidos");
+                                return;
+                            }
                             dataAccess.DeleteComponentes();
 
-                            // A JSON literal null deserializes to a null list and fails here,
-                            // after the delete has run. A null Descripcion in an item also throws,
-                            // at ToUpper.
                             foreach (var item in auxList)
                             {
-                                // Imported items keep their file ids. The result of each insert is
-                                // ignored, so rejected rows are skipped without a message.
+                                // Imported items keep their file ids. Rejected rows are counted
+                                // and reported in place of the success message.
                                 var ins = dataAccess.InsertComponente(
                                 new ComponenteRealm
                                 {
                                     IdComponente = item.IdComponente,
                                     Descripcion = item.Descripcion.ToUpper()
                                 });
+                                if (!ins.IsSuccess) rechazados++;
 
                             }
                         }
 
                         LoadComponentes();
-                        await Process.ShowMessage(App.TitleApp, "Datos de Componentes importados correctamente");
+                        await Process.ShowMessage(App.TitleApp, rechazados == 0 ? "Datos de Componentes importados correctamente" : "No se importaron " + rechazados + " registros de Componentes");
                     }
                     else
                     {
@@ -277,7 +282,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                // IsRunning is not reset on an exception, so the spinner binding can stay true.
+                IsRunning = false;
                 UserDialogs.Instance.HideLoading();
                 await Process.ShowErrorMessage(err, 500);
 

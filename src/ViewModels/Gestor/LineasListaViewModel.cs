@@ -157,17 +157,24 @@ namespace CylaNo.ViewModels.Gestor
 
                     if (System.IO.File.Exists(pathSource))
                     {
+                        int rechazados = 0;
                         using (System.IO.StreamReader reader = new System.IO.StreamReader(pathSource))
                         {
                             string jsonData = reader.ReadToEnd();
                             System.Collections.Generic.List<LineaLista> auxList = JsonConvert.DeserializeObject<System.Collections.Generic.List<LineaLista>>(jsonData);
 
-                            // Deletion happens after parsing, so bad JSON keeps the current data.
-                            // An exception during the inserts leaves a partial set.
+                            // Deletion happens after parsing and this check, so bad JSON, a null
+                            // list or an entry without Nombre or Matricula keeps the current data.
+                            if (auxList == null || auxList.Exists(a => a?.Nombre == null || a.Matricula == null))
+                            {
+                                await Process.ShowMessage(App.TitleApp, "El archivo de datos para Lineas no contiene datos válidos");
+                                return;
+                            }
                             dataAccess.DeleteLineas();
 
-                            // A null Nombre or Matricula in the file throws at ToUpper. Sigla is
-                            // stored exactly as it appears in the file, without upper-casing.
+                            // Sigla is stored exactly as it appears in the file, without
+                            // upper-casing. Rejected rows are counted and reported in place of the
+                            // success message.
                             foreach (var item in auxList)
                             {
                                 var ins = dataAccess.InsertLinea(
@@ -179,12 +186,13 @@ namespace CylaNo.ViewModels.Gestor
                                     IdRegional = item.IdRegional,
                                     Sigla = item.Sigla
                                 });
+                                if (!ins.IsSuccess) rechazados++;
 
                             }
                         }
 
                         LoadLineas();
-                        await Process.ShowMessage(App.TitleApp, "Datos de Lineas importados correctamente");
+                        await Process.ShowMessage(App.TitleApp, rechazados == 0 ? "Datos de Lineas importados correctamente" : "No se importaron " + rechazados + " registros de Lineas");
                     }
                     else
                     {
@@ -285,6 +293,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
+                IsRunning = false;
                 UserDialogs.Instance.HideLoading();
                 await Process.ShowErrorMessage(err, 500);
 

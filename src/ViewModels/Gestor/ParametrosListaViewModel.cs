@@ -247,12 +247,17 @@ namespace CylaNo.ViewModels.Gestor
                         using (StreamReader reader = new StreamReader(pathSource))
                         {
                             string jsonData = reader.ReadToEnd();
-                            // Deserialized before the delete, so unreadable JSON throws while the
-                            // current parameters still exist.
+                            // Deserialized and checked before the delete, so unreadable JSON, a
+                            // null list or an entry without Descripcion or Tipo leaves the current
+                            // parameters in place.
                             var auxList = JsonConvert.DeserializeObject<List<ParametroCadenaLista>>(jsonData);
+                            if (auxList == null || auxList.Exists(a => a?.Descripcion == null || a.Tipo == null))
+                            {
+                                await Process.ShowMessage(App.TitleApp, "El archivo de datos para Parametros no contiene datos válidos");
+                                return;
+                            }
 
-                            // All parameters are replaced, not merged; a failure after this point
-                            // leaves the table partly or fully empty.
+                            // All parameters are replaced, not merged.
                             dataAccess.DeleteParametroCadenas();
 
                             List<ParametroCadenaRealm> parametroCadenaList = new List<ParametroCadenaRealm>();
@@ -262,8 +267,6 @@ namespace CylaNo.ViewModels.Gestor
                                 parametroCadena = new ParametroCadenaRealm();
                                 parametroCadena.IdParametroCadena = item.IdParametroCadena;
                                 parametroCadena.IdFichaTecnicaGeneral = item.IdFichaTecnicaGeneral;
-                                // Descripcion and Tipo must be present in every entry, or ToUpper
-                                // throws partway through the import.
                                 parametroCadena.Descripcion = item.Descripcion.ToUpper();
                                 parametroCadena.Orden = item.Orden;
                                 parametroCadena.Tipo = item.Tipo.ToUpper();
@@ -403,12 +406,12 @@ namespace CylaNo.ViewModels.Gestor
                 else
                     await Process.ShowMessage(App.TitleApp, res.Message, 200);
 
-                // Skipped when an exception is thrown, so IsRunning can stay true after an error.
                 IsRunning = false;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception err)
             {
+                IsRunning = false;
                 UserDialogs.Instance.HideLoading();
                 await Process.ShowErrorMessage(err, 500);
             }

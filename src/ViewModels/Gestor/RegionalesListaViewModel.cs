@@ -155,33 +155,40 @@ namespace CylaNo.ViewModels.Gestor
                     string newFile = String.Concat(DependencyService.Get<IExportFilesToLocation>().GetFolderLocation(), "Regionales.json");
                     if (File.Exists(newFile))
                     {
+                        int rechazados = 0;
                         using (StreamReader reader = new StreamReader(newFile))
                         {
                             string jsonData = reader.ReadToEnd();
                             List<Regional> auxList = JsonConvert.DeserializeObject<List<Regional>>(jsonData);
+                            // A null list, or an entry without Nombre or Sigla, leaves the stored
+                            // rows in place.
+                            if (auxList == null || auxList.Exists(a => a?.Nombre == null || a.Sigla == null))
+                            {
+                                await CylaNo.Helpers.Process.ShowMessage(App.TitleApp, "El archivo de datos para Regionales no contiene datos válidos");
+                                return;
+                            }
                             #region reemplaza Datos  
                             // Existing rows are deleted before any insert, so if the file holds an
-                            // empty list the table ends up empty. An exception part-way through
-                            // the loop leaves only the rows inserted so far.
+                            // empty list the table ends up empty.
                             dataAccess.DeleteRegionales();
                             foreach (var item in auxList)
                             {
-                                // Names and abbreviations are stored in upper case. A null Nombre
-                                // or Sigla throws here and drops into the catch block. The insert
-                                // result is not checked.
+                                // Names and abbreviations are stored in upper case. Rejected rows
+                                // are counted and reported in place of the success message.
                                 Response ins = dataAccess.InsertRegional(new RegionalRealm
                                 {
                                     IdRegional = item.IdRegional,
                                     Nombre = item.Nombre.ToUpper(),
                                     Sigla = item.Sigla.ToUpper()                                    
                                 });
+                                if (!ins.IsSuccess) rechazados++;
                             }
                             #endregion
                         }
                         // The reload happens after the reader is disposed, so the file is no
                         // longer held open while the list refreshes.
                         LoadRegionales();
-                        await CylaNo.Helpers.Process.ShowMessage(App.TitleApp, "Datos de Regionales importados correctamente");
+                        await CylaNo.Helpers.Process.ShowMessage(App.TitleApp, rechazados == 0 ? "Datos de Regionales importados correctamente" : "No se importaron " + rechazados + " registros de Regionales");
                     }
                     else
                     {
@@ -239,7 +246,7 @@ namespace CylaNo.ViewModels.Gestor
         #region Funciones        
         /// <summary>
         /// async void, so callers cannot await it. The loading dialog and IsRunning are cleared on
-        /// success, but the catch block resets only the dialog, leaving IsRunning true.
+        /// success and in the catch block.
         /// </summary>
         public async void LoadRegionales()
         {
@@ -268,6 +275,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
+                IsRunning = false;
                 UserDialogs.Instance.HideLoading();
                 await CylaNo.Helpers.Process.ShowErrorMessage(err, 500);
             }

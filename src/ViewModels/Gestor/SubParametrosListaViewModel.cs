@@ -244,9 +244,14 @@ namespace CylaNo.ViewModels.Gestor
                         using (StreamReader reader = new StreamReader(pathSource))
                         {
                             string jsonData = reader.ReadToEnd();
-                            // A file holding the JSON literal null deserializes to null, and the
-                            // loop below then throws after the table has already been deleted.
+                            // A file holding the JSON literal null deserializes to null; it, and
+                            // an entry without Descripcion, are refused before the table is deleted.
                             List<SubParametroCadenaLista> auxList = (List<SubParametroCadenaLista>)JsonConvert.DeserializeObject(jsonData, typeof(List<SubParametroCadenaLista>));
+                            if (auxList == null || auxList.Exists(a => a?.Descripcion == null))
+                            {
+                                await Process.ShowMessage(App.TitleApp, "El archivo de datos para Sub Parametros no contiene datos válidos");
+                                return;
+                            }
                             //Reiniciando la tabla SubParametroCadenaRealm
                             Response del = this.dataAccess.DeleteSubParametroCadenas();
 
@@ -425,7 +430,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                // IsRunning is not reset on this path, so it stays true after an error.
+                this.IsRunning = false;
                 UserDialogs.Instance.HideLoading();
                 await Process.ShowErrorMessage(err, 500);
             }

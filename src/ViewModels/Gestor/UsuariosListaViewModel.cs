@@ -174,10 +174,18 @@ namespace CylaNo.ViewModels.Gestor
                     String pathSource = DependencyService.Get<IExportFilesToLocation>().GetFolderLocation() + "Usuarios.json";
                     if (File.Exists(pathSource))
                     {
+                        int rechazados = 0;
                         using (StreamReader reader = new StreamReader(pathSource))
                         {
                             string jsonData = reader.ReadToEnd();
                             List<PersonalLista> auxList = (List<PersonalLista>)JsonConvert.DeserializeObject(jsonData, typeof(List<PersonalLista>));
+                            // An empty or null file, or a record without Nombre, leaves the
+                            // stored users in place.
+                            if (auxList == null || auxList.Exists(a => a?.Nombre == null))
+                            {
+                                await Process.ShowMessage(App.TitleApp, "El archivo de datos para Usuarios no contiene datos válidos");
+                                return;
+                            }
 
                             //Borrando Realm
                             Response del = this.dataAccess.DeletePersonales();
@@ -185,18 +193,19 @@ namespace CylaNo.ViewModels.Gestor
                             //Cargando de ListaPersonales
                             foreach (PersonalLista item in auxList)
                             {
-                                // Each insert's response is ignored, so rejected rows are dropped
-                                // without any message.
+                                // Rejected rows are counted and reported in place of the success
+                                // message.
                                 Response ins = this.dataAccess.InsertPersonal(new PersonalRealm
                                 {
                                     IdPersonal = item.IdPersonal,
                                     Nombre = item.Nombre.ToUpper(),
                                     IdRegional = item.IdRegional
                                 });
+                                if (!ins.IsSuccess) rechazados++;
                             }
                         }
                         this.LoadUsuarios();
-                        await Process.ShowMessage(App.TitleApp, "Datos de Usuarios importados correctamente");
+                        await Process.ShowMessage(App.TitleApp, rechazados == 0 ? "Datos de Usuarios importados correctamente" : "No se importaron " + rechazados + " registros de Usuarios");
                     }
                     else
                     {
@@ -310,6 +319,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
+                this.IsRunning = false;
                 UserDialogs.Instance.HideLoading();
                 await Process.ShowErrorMessage(err, 500);
             }

@@ -161,11 +161,17 @@ namespace CylaNo.ViewModels.Gestor
                     if (File.Exists(pathSource))
                     {
                         List<VanoLista> auxList = JsonConvert.DeserializeObject<List<VanoLista>>(File.ReadAllText(pathSource));
+                        if (auxList == null || auxList.Contains(null))
+                        {
+                            await Process.ShowMessage(App.TitleApp, "El archivo de datos para Vanos no contiene datos válidos");
+                            return;
+                        }
 
+                        int rechazados = 0;
                         dataAccess.DeleteVanos();
                         foreach (var item in auxList)
                         {
-                            dataAccess.InsertVano(new VanoRealm
+                            if (!dataAccess.InsertVano(new VanoRealm
                             {
                                 IdVano = item.IdVano,
                                 Matricula = item.Matricula,
@@ -181,11 +187,11 @@ namespace CylaNo.ViewModels.Gestor
                                 Latitude = item.Latitude,
                                 Longitude = item.Longitude,
                                 Altitude = item.Altitude
-                            });
+                            }).IsSuccess) rechazados++;
                         }
 
                         LoadVanos(TxtBuscar);
-                        await Process.ShowMessage(App.TitleApp, "Datos de Vanos importados correctamente");
+                        await Process.ShowMessage(App.TitleApp, rechazados == 0 ? "Datos de Vanos importados correctamente" : "No se importaron " + rechazados + " registros de Vanos");
                     }
                     else
                     {
@@ -289,6 +295,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
+                IsRunning = false;
                 UserDialogs.Instance.HideLoading();
                 await Process.ShowErrorMessage(err, 500);
             }
