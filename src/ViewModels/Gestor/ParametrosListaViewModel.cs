@@ -257,7 +257,8 @@ namespace CylaNo.ViewModels.Gestor
                                 return;
                             }
 
-                            // All parameters are replaced, not merged.
+                            // All parameters are replaced, not merged; entries the store
+                            // rejects (e.g. a repeated id) are left out without a message.
                             dataAccess.DeleteParametroCadenas();
 
                             List<ParametroCadenaRealm> parametroCadenaList = new List<ParametroCadenaRealm>();
