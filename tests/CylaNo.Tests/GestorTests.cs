@@ -116,9 +116,12 @@ namespace CylaNo.Tests
             finally { Environment.SetEnvironmentVariable("CYLANO_GPS", null); }
             Assert.Contains("row \"IdVano: 11 · Matricula: 1A1V1 001 · Terna:  · Estructura:  · Linea: L1 · Nombre Linea: AROCAGUA\"", Text);
             Assert.Equal((-17.5).ToString(), Rows<Vano>(Data.GetVanos()).Single().Latitude);
-            Do("1A1V1 001", "Editar"); Set("Tipo Terna", "simple terna"); Tap("Guardar");
+            Do("1A1V1 001", "Editar"); Set("Tipo Terna", "simple terna"); Set("CoordenadasS", "17 30.000");
+            Tap("Obtener Coordenadas"); // no fix without CYLANO_GPS: an error, no crash
+            Assert.Empty(Errors); Ok(); Tap("Guardar");
             Assert.Contains("Terna: SIMPLE TERNA", Text);
             Assert.Equal("SIMPLE TERNA", Rows<Vano>(Data.GetVanos()).Single().TipoTerna);
+            Assert.Equal("17 30.000", Rows<Vano>(Data.GetVanos()).Single().CoordenadasS);
             Eliminar("Vanos", "1A1V1 001");
         }
 
@@ -242,6 +245,19 @@ namespace CylaNo.Tests
             Ok();
             Assert.Contains("row \"CABLE DE GUARDA\"", Text);
             Assert.Equal(antes, Stored("Componentes"));
+        }
+
+        /// <summary>A span stored with no line and no Tipo Terna (as an import may leave it) opens to edit; saving it reports the error.</summary>
+        [Fact]
+        public void VanoSinLineaNiTernaSeEdita()
+        {
+            Data.InsertVano(new VanoRealm { IdVano = 5, Matricula = "1A1V1 005", IdLinea = 283, Longitud = "300", Orden = 5, NroCadenas = 3, Latitude = "", Longitude = "" });
+            Open("Vanos");
+            Do("1A1V1 005", "Editar");
+            Assert.Contains("Proceso: EDITAR", Text);
+            Linea(); Back(); Do("1A1V1 005", "Editar"); Tap("Guardar");
+            Assert.Empty(Errors);
+            Assert.Contains("Error - ", Dialog);
         }
     }
 }

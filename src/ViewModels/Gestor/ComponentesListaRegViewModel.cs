@@ -88,9 +88,10 @@ namespace CylaNo.ViewModels.Gestor
 
                     if (!ins.IsSuccess)
                     {
-                        // A failed insert or update shows its message, but the page is still
-                        // popped below, so the user leaves the screen even when nothing was saved.
+                        // A failed insert or update shows its message and keeps the page open, so
+                        // the user's input stays for another try.
                         await Process.ShowMessage(App.TitleApp, ins.Message);
+                        return;
                     }
 
                 }
@@ -108,6 +109,7 @@ namespace CylaNo.ViewModels.Gestor
                     if (!upd.IsSuccess)
                     {
                         await Process.ShowMessage(App.TitleApp, upd.Message);
+                        return;
                     }
                 }
 
@@ -116,9 +118,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                // Only the message is rethrown, so the original stack trace is lost. Because this
-                // is an async void method, the exception does not reach the command caller.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 

@@ -78,8 +78,8 @@ namespace CylaNo.ViewModels.Gestor
 
         }
         /// <summary>
-        /// Edit mode. RegionalList must be loaded, because the loop below reads RegionalList.Count,
-        /// and a null list throws.
+        /// Edit mode. If RegionalList could not be loaded, the loop below finds nothing and the
+        /// picker opens empty.
         /// </summary>
         public LineasListaRegViewModel(LineaLista _linea) //Constructor para Editar
         {
@@ -106,7 +106,7 @@ namespace CylaNo.ViewModels.Gestor
             // Falls back to index 0 when the line's region is not in the list, so the first region
             // is shown as selected.
             int tempIndex = 0;
-            for (int i = 0; i < RegionalList.Count; i++)
+            for (int i = 0; i < (RegionalList?.Count ?? 0); i++)
             {
                 if (RegionalList[i].IdRegional == _linea.IdRegional)
                 {
@@ -175,8 +175,8 @@ namespace CylaNo.ViewModels.Gestor
 
                         });
 
-                    // Unlike the component screen, this page is popped only when the save
-                    // succeeds, so the form and the user's entries stay on failure.
+                    // This page is popped only when the save succeeds, so the form and the user's
+                    // entries stay on failure.
                     if (!ins.IsSuccess)
                     {
                         await Process.ShowMessage(App.TitleApp, ins.Message);
@@ -214,9 +214,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                // Only the message is rethrown, and from an async void method it escapes the
-                // command.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
         #endregion

@@ -254,8 +254,8 @@ namespace CylaNo.ViewModels.Gestor
             TxtDescripcion = "";
             TxtOrden = 0;
 
-            // If the query fails FichaTecnicaList stays null and the loop below throws, so this
-            // constructor assumes the sheets can always be read.
+            // If the query fails FichaTecnicaList stays null, the loop below finds nothing and the
+            // picker opens empty.
             var responseFichasTecnicas = dataAccess.GetFichasTecnicasGeneral();
             if (responseFichasTecnicas.IsSuccess)
                 FichaTecnicaList = new ObservableCollection<FichaTecnicaGeneral>((List<FichaTecnicaGeneral>)responseFichasTecnicas.Result);
@@ -263,7 +263,7 @@ namespace CylaNo.ViewModels.Gestor
             // Falls back to the first sheet when the one selected on the list screen is not found;
             // for example a selected id of 7 at position 2 gives index 2.
             var idx = 0;
-            for (int i = 0; i < FichaTecnicaList.Count; i++)
+            for (int i = 0; i < (FichaTecnicaList?.Count ?? 0); i++)
             {
                 if (FichaTecnicaList[i].IdFichaTecnicaGeneral == App.idxSelectFichaTecnicaGeneral_Gestor)
                 {
@@ -308,7 +308,7 @@ namespace CylaNo.ViewModels.Gestor
             // Preselects the parameter's own sheet, not the one chosen on the list screen; unknown
             // ids fall back to position 0.
             var idx = 0;
-            for (int i = 0; i < FichaTecnicaList.Count; i++)
+            for (int i = 0; i < (FichaTecnicaList?.Count ?? 0); i++)
             {
                 if (FichaTecnicaList[i].IdFichaTecnicaGeneral == _parametro.IdFichaTecnicaGeneral)
                 {
@@ -433,9 +433,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                // Rethrowing from an async void method does not return to a caller; only the
-                // message text is kept.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 

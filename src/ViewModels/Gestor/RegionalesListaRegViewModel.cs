@@ -199,9 +199,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                // Only the message survives the rethrow, and from async void it does not reach a
-                // caller.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 

@@ -266,8 +266,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                // Rethrowing from an async void method is not returned to any caller.
-                throw new Exception(err.Message);
+                await CylaNo.Helpers.Process.ShowErrorMessage(err, 500);
             }
         } 
         #endregion

@@ -68,8 +68,9 @@ namespace CylaNo.ViewModels.Gestor
             ObjPersonal = _personal;
             TxtNombre = ObjPersonal.Nombre;
             int auxPos = 0;
-            // RegionalList is null if the load above failed, and in that case this loop throws.
-            for (int i = 0; i < RegionalList.Count; i++)
+            // RegionalList is null if the load above failed, and in that case this loop finds
+            // nothing.
+            for (int i = 0; i < (RegionalList?.Count ?? 0); i++)
             {
                 if (RegionalList[i].IdRegional == _personal.IdRegional)
                 {
@@ -139,10 +140,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                // Only the message is rethrown, so the stack trace and exception type are lost.
-                // Because this is an async void method, the exception is not returned to any
-                // caller.
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
         #endregion

@@ -108,9 +108,9 @@ namespace CylaNo.ViewModels.Gestor
             // The picker index starts at 0, so when no line matches the span's IdLinea the first
             // entry in the list is shown selected.
             int selIndex = 0;
-            // LineaList is only assigned when GetLineas succeeds, so this loop depends on that
-            // call having returned a result.
-            for(int i=0; i< LineaList.Count; i++)
+            // LineaList is only assigned when GetLineas succeeds; without lines the loop finds
+            // nothing and the picker opens empty.
+            for(int i=0; i< (LineaList?.Count ?? 0); i++)
             {
                 if (LineaList[i].IdLinea == _vano.IdLinea)
                 {
@@ -138,7 +138,7 @@ namespace CylaNo.ViewModels.Gestor
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 // The location lookup is cancelled after 8000 ms (8 s), so a device without a fix
                 // does not leave the request waiting indefinitely.
                 cts.CancelAfter(8000);
@@ -160,7 +160,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
 
@@ -253,8 +253,8 @@ namespace CylaNo.ViewModels.Gestor
                         IdLinea = _selectedLineaPicker,
                         Longitud = this.TxtLongitud,
                         Orden = this.TxtOrden,
-                        CoordenadasS = (TxtCoordLatitude == "") ? this.TxtCoordenadasS : this.TxtCoordLatitude,
-                        CoordenadasW = (TxtCoordLongitude == "") ? this.TxtCoordenadasW : this.TxtCoordLongitude,
+                        CoordenadasS = (TxtCoordLatitude == "" || TxtCoordLatitude == ObjVano.Latitude) ? this.TxtCoordenadasS : this.TxtCoordLatitude,
+                        CoordenadasW = (TxtCoordLongitude == "" || TxtCoordLongitude == ObjVano.Longitude) ? this.TxtCoordenadasW : this.TxtCoordLongitude,
                         TipoTerna = this.TxtTipoTerna.ToUpper(),
                         TipoEstructura = this.TxtTipoEstructura.ToUpper(),
                         ModeloEstructura = this.TxtModeloEstructura.ToUpper(),
@@ -271,7 +271,7 @@ namespace CylaNo.ViewModels.Gestor
             }
             catch (Exception err)
             {
-                throw new Exception(err.Message);
+                await Process.ShowErrorMessage(err, 500);
             }
         }
         #endregion
@@ -521,8 +521,8 @@ namespace CylaNo.ViewModels.Gestor
         }
 
         /// <summary>
-        /// Filled by Coordenadas. An empty value means no position has been captured in this
-        /// session, which the update path checks for.
+        /// Filled by Coordenadas, or from the span being edited. The update path copies it into
+        /// CoordenadasS only when it is neither empty nor the stored value, i.e. a new position.
         /// </summary>
         public string TxtCoordLatitude
         {
