@@ -247,7 +247,7 @@ namespace CylaNo.Data
                                 // stored IdOrdenTrabajoInterno values 1, 2 and 5 give 6. Gaps left
                                 // by deletions are never filled, and a highest value of 0 starts
                                 // again at 1.
-                                int id = mayor == 0 ? 1 : Convert.ToInt32(mayor) + 1;
+                                int id = mayor == 0 ? 1 : mayor + 1;
 
                                 parametro.IdOrdenTrabajoInterno = id;
                             }
@@ -262,7 +262,7 @@ namespace CylaNo.Data
                             else
                             {
                                 var mayor = _realm.All<OrdenTrabajoRealm>().OrderBy(a => a.IdOrdenTrabajoDetalle).LastOrDefault().IdOrdenTrabajoDetalle;
-                                int id = mayor == 0 ? 1 : Convert.ToInt32(mayor) + 1;
+                                int id = mayor == 0 ? 1 : mayor + 1;
 
                                 parametro.IdOrdenTrabajoDetalle = id;
                             }
@@ -276,7 +276,7 @@ namespace CylaNo.Data
                             else
                             {
                                 var mayor = _realm.All<OrdenTrabajoRealm>().OrderBy(a => a.IdOrdenTrabajo).LastOrDefault().IdOrdenTrabajo;
-                                int id = mayor == 0 ? 1 : Convert.ToInt32(mayor) + 1;
+                                int id = mayor == 0 ? 1 : mayor + 1;
 
                                 parametro.IdOrdenTrabajo = id;
                             }
@@ -552,7 +552,7 @@ namespace CylaNo.Data
                             else
                             {
                                 var mayor = _realm.All<TipoInspeccionRealm>().OrderBy(a => a.IdTipoInspeccion).LastOrDefault().IdTipoInspeccion;
-                                int id = mayor == 0 ? 1 : Convert.ToInt32(mayor) + 1;
+                                int id = mayor == 0 ? 1 : mayor + 1;
 
                                 parametro.IdTipoInspeccion = id;
                             }

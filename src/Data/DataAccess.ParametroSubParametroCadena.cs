@@ -470,7 +470,7 @@ namespace CylaNo.Data
                                 var lastLocation = _realm.All<SubParametroCadenaRealm>().OrderBy(a => a.IdSubParametroCadena).LastOrDefault().IdSubParametroCadena;
                                 // If the highest stored id is 0, the result is still 1, so a
                                 // generated id is never 0.
-                                var idMovimientoInventario1 = lastLocation == 0 ? 1 : Convert.ToInt32(lastLocation) + 1;
+                                var idMovimientoInventario1 = lastLocation == 0 ? 1 : lastLocation + 1;
                                 parametro.IdSubParametroCadena = idMovimientoInventario1;
                             }
                         }

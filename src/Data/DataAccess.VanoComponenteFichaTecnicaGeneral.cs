@@ -237,7 +237,7 @@ namespace CylaNo.Data
                                 // freed by deletes are never reused. A highest id of 0 gives 1.
                                 int lastCode = (_realm.All<VanoRealm>().OrderBy(a => a.IdVano).LastOrDefault().IdVano);
 
-                                int code = (lastCode == 0 ? 1 : Convert.ToInt32(lastCode) + 1);
+                                int code = (lastCode == 0 ? 1 : lastCode + 1);
                                 parametro.IdVano = code;
                             }
                         }
@@ -721,7 +721,7 @@ namespace CylaNo.Data
                                 // 1.
                                 int lastCode = (_realm.All<ComponenteRealm>().OrderBy(a => a.IdComponente).LastOrDefault().IdComponente);
 
-                                int code = (lastCode == 0 ? 1 : Convert.ToInt32(lastCode) + 1);
+                                int code = (lastCode == 0 ? 1 : lastCode + 1);
                                 parametro.IdComponente = code;
                             }
                         }
@@ -1163,7 +1163,7 @@ namespace CylaNo.Data
                                 // with 2 and 9 stored the new id is 10. A highest id of 0 gives 1.
                                 int lastCode = (_realm.All<FichaTecnicaGeneralRealm>().OrderBy(a => a.IdFichaTecnicaGeneral).LastOrDefault().IdFichaTecnicaGeneral);
 
-                                int code = (lastCode == 0 ? 1 : Convert.ToInt32(lastCode) + 1);
+                                int code = (lastCode == 0 ? 1 : lastCode + 1);
                                 parametro.IdFichaTecnicaGeneral = code;
                             }
                         }

@@ -230,7 +230,7 @@ namespace CylaNo.Data
                                 var id = _realm.All<ParametroCadenaRealm>().OrderBy(a => a.IdParametroCadena).LastOrDefault().IdParametroCadena;
                                 
                                 // A highest stored id of 0 also produces 1.
-                                var newId = id == 0 ? 1 : Convert.ToInt32(id) + 1;
+                                var newId = id == 0 ? 1 : id + 1;
                                 parametro.IdParametroCadena = newId;
                             }
                         }

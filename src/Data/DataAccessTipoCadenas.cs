@@ -167,7 +167,7 @@ namespace CylaNo.Data
                                 var id = _realm.All<TipoCadenaRealm>().OrderBy(a => a.IdTipoCadena).LastOrDefault().IdTipoCadena;
                                 
                                 // A highest stored id of 0 also produces 1.
-                                var newId = id == 0 ? 1 : Convert.ToInt32(id) + 1;
+                                var newId = id == 0 ? 1 : id + 1;
                                 parametro.IdTipoCadena = newId;
                             }
                         }
