@@ -441,9 +441,9 @@ namespace CylaNo.Data
                         // A row counts as a duplicate when Descripcion, Orden and
                         // IdParametroCadena all match. Tipo is not compared, so a row that differs
                         // only in Tipo is rejected.
-                        int count1 = _realm.All<SubParametroCadenaRealm>().Count(f => f.Descripcion == parametro.Descripcion && f.Orden == parametro.Orden
+                        int count = _realm.All<SubParametroCadenaRealm>().Count(f => f.Descripcion == parametro.Descripcion && f.Orden == parametro.Orden
                            && f.IdParametroCadena == parametro.IdParametroCadena);
-                        if (count1 > 0) noExisteParametro = false;
+                        if (count > 0) noExisteParametro = false;
                     }
                     catch (Exception ex)
                     {
@@ -467,11 +467,11 @@ namespace CylaNo.Data
 
                             else
                             {
-                                var lastLocation = _realm.All<SubParametroCadenaRealm>().OrderBy(a => a.IdSubParametroCadena).LastOrDefault().IdSubParametroCadena;
+                                var lastSubParametro = _realm.All<SubParametroCadenaRealm>().OrderBy(a => a.IdSubParametroCadena).LastOrDefault().IdSubParametroCadena;
                                 // If the highest stored id is 0, the result is still 1, so a
                                 // generated id is never 0.
-                                var idMovimientoInventario1 = lastLocation == 0 ? 1 : lastLocation + 1;
-                                parametro.IdSubParametroCadena = idMovimientoInventario1;
+                                var newId = lastSubParametro == 0 ? 1 : lastSubParametro + 1;
+                                parametro.IdSubParametroCadena = newId;
                             }
                         }
 

@@ -167,8 +167,8 @@ namespace CylaNo.Data
                                 var lastPersonal = _realm.All<PersonalRealm>().OrderBy(a => a.IdPersonal).LastOrDefault().IdPersonal;
                                 // If the highest id is 0, the new id is 1 instead of 0. Otherwise
                                 // it is highest + 1.
-                                var convertLastPersonal = lastPersonal == 0 ? 1 : lastPersonal + 1;
-                                personal.IdPersonal = convertLastPersonal;
+                                var newId = lastPersonal == 0 ? 1 : lastPersonal + 1;
+                                personal.IdPersonal = newId;
                             }
                         }
                         // Id assignment happens outside the transaction, so the returned Result
@@ -425,8 +425,8 @@ namespace CylaNo.Data
                                 // IdRegional plus one, or 1 when the table is empty or its highest
                                 // id is 0.
                                 var lastRegional = _realm.All<RegionalRealm>().OrderBy(a => a.IdRegional).LastOrDefault().IdRegional;
-                                var convertLastRegional = lastRegional == 0 ? 1 : lastRegional + 1;
-                                parametro.IdRegional = convertLastRegional;
+                                var newId = lastRegional == 0 ? 1 : lastRegional + 1;
+                                parametro.IdRegional = newId;
                             }
                         }
                         // Id assignment happens before Write, so the generated IdRegional is
@@ -790,8 +790,8 @@ namespace CylaNo.Data
                                 // The same rule applies: the highest existing IdLinea plus one,
                                 // for example ids 3 and 7 give 8. An empty table starts at 1.
                                 var lastLinea = _realm.All<LineaRealm>().OrderBy(a => a.IdLinea).LastOrDefault().IdLinea;
-                                var convertLastLinea = lastLinea == 0 ? 1 : lastLinea + 1;
-                                parametro.IdLinea = convertLastLinea;
+                                var newId = lastLinea == 0 ? 1 : lastLinea + 1;
+                                parametro.IdLinea = newId;
                             }
                         }
                         _realm.Write(() =>
