@@ -192,7 +192,7 @@ namespace CylaNo.Data
         {
             try
             {
-                bool si = true;
+                bool isValidInsert = true;
                 using(var _realm =  Realm.GetInstance(Conexion.miConexion))
                 {
                     try
@@ -200,22 +200,22 @@ namespace CylaNo.Data
                         // A duplicate must match Descripcion, Orden and IdFichaTecnicaGeneral
                         // together. The same description may therefore appear on another sheet or
                         // at another position.
-                        var valEm = _realm.All<ParametroCadenaRealm>().Where(f => f.Descripcion == parametro.Descripcion
+                        var existReg = _realm.All<ParametroCadenaRealm>().Where(f => f.Descripcion == parametro.Descripcion
                                                                         && f.Orden == parametro.Orden
                                                                         && f.IdFichaTecnicaGeneral == parametro.IdFichaTecnicaGeneral)
                                                                         .Count();                        
-                        if (valEm > 0)
-                            si = false;
+                        if (existReg > 0)
+                            isValidInsert = false;
                     }
                     catch(Exception err)
                     {
                         // A failing duplicate check is only logged, and the insert proceeds as if
                         // no duplicate existed.
                         System.Console.WriteLine(err.Message);
-                        si = true;
+                        isValidInsert = true;
                     }
                     
-                    if(si == true)
+                    if(isValidInsert == true)
                     {
                         // Only an id of 0 is replaced. A non-zero id from the caller is kept.
                         if(parametro.IdParametroCadena == 0)

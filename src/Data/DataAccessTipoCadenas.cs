@@ -131,27 +131,27 @@ namespace CylaNo.Data
         {
             try
             {
-                bool si = true;
+                bool isValidInsert = true;
                 using(var _realm =  Realm.GetInstance(Conexion.miConexion))
                 {
                     try
                     {
                         // A duplicate must match on both fields. "X" with 3 chains and "X" with 4
                         // chains count as two different records.
-                        var valEm = _realm.All<TipoCadenaRealm>().Where(f => f.Descripcion == parametro.Descripcion 
+                        var existReg = _realm.All<TipoCadenaRealm>().Where(f => f.Descripcion == parametro.Descripcion 
                                                                         && f.NroCadenas == parametro.NroCadenas).Count();                        
-                        if (valEm > 0)
-                            si = false;
+                        if (existReg > 0)
+                            isValidInsert = false;
                     }
                     catch(Exception err)
                     {
                         // If the duplicate check itself throws, the error is only logged and the
                         // insert goes ahead as if no duplicate existed.
                         System.Console.WriteLine(err.Message);
-                        si = true;
+                        isValidInsert = true;
                     }
                     
-                    if(si == true)
+                    if(isValidInsert == true)
                     {
                         // An id of 0 means an id should be assigned. Any other id supplied by the
                         // caller is kept as it is.

@@ -127,27 +127,27 @@ namespace CylaNo.Data
         {
             try
             {
-                bool si = true;
+                bool isValidInsert = true;
                 using(var _realm =  Realm.GetInstance(Conexion.miConexion))
                 {
                     try
                     {
                         // Only Descripcion is compared, so two structure types can never share a
                         // description, whatever their other values.
-                        var valEm = _realm.All<TipoEstructuraRealm>().Where(f => f.Descripcion == parametro.Descripcion)                                                                       
+                        var existReg = _realm.All<TipoEstructuraRealm>().Where(f => f.Descripcion == parametro.Descripcion)                                                                       
                                                                         .Count();                        
-                        if (valEm > 0)
-                            si = false;
+                        if (existReg > 0)
+                            isValidInsert = false;
                     }
                     catch(Exception err)
                     {
                         // A failing duplicate check is only logged, and the insert proceeds as if
                         // no duplicate existed.
                         System.Console.WriteLine(err.Message);
-                        si = true;
+                        isValidInsert = true;
                     }
                     
-                    if(si == true)
+                    if(isValidInsert == true)
                     {
                         // A non-zero id from the caller is kept. Only 0 triggers id assignment.
                         if(parametro.IdTipoEstructura == 0)
