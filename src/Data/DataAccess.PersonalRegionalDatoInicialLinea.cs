@@ -140,7 +140,6 @@ namespace CylaNo.Data
                         // Duplicates are judged by Nombre alone, so two staff with the same name
                         // in different regionals count as the same record.
                         var reader = _realm.All<PersonalRealm>().Count(f => f.Nombre == personal.Nombre);
-                        var read = _realm.All<PersonalRealm>().ToList();
                         if (reader > 0)
                             verificar = false;
                     }

@@ -497,7 +497,7 @@ namespace CylaNo.Data
                                 // Each span is deleted through DeleteVano with its own Realm
                                 // instance and transaction. The individual results are ignored, so
                                 // the overall response is a success even if some deletes failed.
-                                var itemToRemove = DeleteVano(item.IdVano);
+                                DeleteVano(item.IdVano);
                             }
 
                             return new Response
