@@ -11,11 +11,3 @@ internal class RealmModuleInitializer
         Realms.Schema.RealmSchema.AddDefaultTypes(new[] { typeof(CylaNo.Models.FichaTecnicaCadenaRealm), typeof(CylaNo.Models.ParametroCadenaRealm), typeof(CylaNo.Models.SubParametroCadenaRealm), typeof(CylaNo.Models.TipoCadenaRealm), typeof(CylaNo.Models.ComponenteRealm), typeof(CylaNo.Models.DatoInicialRealm), typeof(CylaNo.Models.EstadoTrabajoRealm), typeof(CylaNo.Models.FichaTecnicaGeneralRealm), typeof(CylaNo.Models.LineaRealm), typeof(CylaNo.Models.ListaRealm), typeof(CylaNo.Models.OrdenTrabajoRealm), typeof(CylaNo.Models.PersonalRealm), typeof(CylaNo.Models.RegionalRealm), typeof(CylaNo.Models.TipoEstructuraRealm), typeof(CylaNo.Models.TipoInspeccionRealm), typeof(CylaNo.Models.VanoRealm) });
     }
 }
-internal class ProcessedByFody
-{
-    /// <summary>
-    /// These constants only record the weaving tool and Realm versions.
-    /// </summary>
-    internal const string FodyVersion = "4.0.2.0";
-    internal const string Realm = "4.1.0.0";
-}
