@@ -675,9 +675,9 @@ namespace CylaNo.Data
             }
         }
         /// <summary>
-        /// This overload has no id and clears every inspection type.
+        /// Clears every inspection type.
         /// </summary>
-        public Response DeleteTipoInspeccion()
+        public Response DeleteTipoInspecciones()
         {
             try
             {

@@ -24,7 +24,7 @@ namespace CylaNo.Data
             {
                 Response res = this.DeleteRegionales();
                 if (res.IsSuccess) res = this.DeletePersonales();
-                if (res.IsSuccess) res = this.DeleteTipoInspeccion();
+                if (res.IsSuccess) res = this.DeleteTipoInspecciones();
                 if (res.IsSuccess) res = this.DeleteLineas();
                 if (res.IsSuccess) res = this.DeleteOrdenTrabajos();
                 if (res.IsSuccess) res = this.DeleteVanos();
