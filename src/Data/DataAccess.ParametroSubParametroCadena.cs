@@ -611,10 +611,10 @@ namespace CylaNo.Data
                     {
                         try
                         {
-                            var parametroCadena = realm.Find<SubParametroCadenaRealm>(id);
-                            if (parametroCadena != null)
+                            var subParametroCadena = realm.Find<SubParametroCadenaRealm>(id);
+                            if (subParametroCadena != null)
                             {
-                                realm.Remove(parametroCadena);
+                                realm.Remove(subParametroCadena);
                                 trans.Commit();
                                 return new Response()
                                 {
