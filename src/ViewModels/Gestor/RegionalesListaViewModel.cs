@@ -150,7 +150,7 @@ namespace CylaNo.ViewModels.Gestor
                         storageStatus = results[Permission.Storage];
                     }
 
-                    // The file name is cylanod straight onto the folder string, so
+                    // The file name is concatenated straight onto the folder string, so
                     // GetFolderLocation must return a path that already ends with a separator.
                     string newFile = String.Concat(DependencyService.Get<IExportFilesToLocation>().GetFolderLocation(), "Regionales.json");
                     if (File.Exists(newFile))
