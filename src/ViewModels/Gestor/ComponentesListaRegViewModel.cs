@@ -39,7 +39,7 @@ namespace CylaNo.ViewModels.Gestor
 
             //componente text fields and pickers
             IsEnabled = true;
-            TxtOperacion = (string)"Proceso: NUEVO";
+            TxtOperacion = "Proceso: NUEVO";
             TxtDescripcion = "";
         }
         /// <summary>
@@ -51,7 +51,7 @@ namespace CylaNo.ViewModels.Gestor
             dataAccess = new DataAccess();
 
             IsEnabled = true;
-            TxtOperacion = (string)"Proceso: EDITAR";
+            TxtOperacion = "Proceso: EDITAR";
 
             ObjComponente = _componente;
 

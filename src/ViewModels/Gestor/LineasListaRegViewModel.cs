@@ -57,7 +57,7 @@ namespace CylaNo.ViewModels.Gestor
             dataAccess = new DataAccess();
 
             IsEnabled = true;
-            TxtOperacion = (string)"Proceso: NUEVO";
+            TxtOperacion = "Proceso: NUEVO";
             IsNew = true;
 
             //Llenar valores del combo de regionales
@@ -86,7 +86,7 @@ namespace CylaNo.ViewModels.Gestor
             dataAccess = new DataAccess();
 
             IsEnabled = true;
-            TxtOperacion = (string)"Proceso: EDITAR";
+            TxtOperacion = "Proceso: EDITAR";
             IsNew = false;
 
             //Llenar valores del combo de regionales
