@@ -143,20 +143,13 @@ namespace CylaNo.ViewModels.Gestor
                 // does not leave the request waiting indefinitely.
                 cts.CancelAfter(8000);
 
-                var _latitude = 0.0;
-                var _longitude = 0.0;
-                double? _altitude = 0.0;
-
                 GeolocationRequest request = new GeolocationRequest(GeolocationAccuracy.Best);
                 Location location = await Geolocation.GetLocationAsync(request, cts.Token);
 
-                _latitude = location.Latitude;
-                _longitude = location.Longitude;
-
                 // double.ToString uses the current culture, so the decimal separator may be a
                 // comma or a point depending on the device settings.
-                TxtCoordLatitude = _latitude.ToString();
-                TxtCoordLongitude = _longitude.ToString();
+                TxtCoordLatitude = location.Latitude.ToString();
+                TxtCoordLongitude = location.Longitude.ToString();
             }
             catch (Exception err)
             {
