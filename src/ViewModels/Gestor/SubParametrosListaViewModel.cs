@@ -253,7 +253,7 @@ namespace CylaNo.ViewModels.Gestor
                                 return;
                             }
                             //Reiniciando la tabla SubParametroCadenaRealm
-                            Response del = this.dataAccess.DeleteSubParametroCadenas();
+                            this.dataAccess.DeleteSubParametroCadenas();
 
                             //Cargando de ListaSubParametros
                             List<SubParametroCadenaRealm> subParametroCadenaList = new List<SubParametroCadenaRealm>();
@@ -383,7 +383,6 @@ namespace CylaNo.ViewModels.Gestor
                 UserDialogs.Instance.ShowLoading("Cargando...", MaskType.Black);
                 this.IsRunning = true;
 
-                bool swShowMsg = true;
                 // A new collection is assigned up front so the bound list is emptied even when the
                 // query fails.
                 this.MisSubParametros = new ObservableCollection<SubParametroCadenaLista>();

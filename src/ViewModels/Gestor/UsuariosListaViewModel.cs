@@ -188,7 +188,7 @@ namespace CylaNo.ViewModels.Gestor
                             }
 
                             //Borrando Realm
-                            Response del = this.dataAccess.DeletePersonales();
+                            this.dataAccess.DeletePersonales();
 
                             //Cargando de ListaPersonales
                             foreach (PersonalLista item in auxList)
