@@ -35,7 +35,7 @@ namespace CylaNo.ViewModels.Gestor
         int _selectedIndexTipo;
         ObservableCollection<TipoParametro> _tipoList;
         int _selectedParametroPicker;
-        int _selectedParametroTipo;
+        int _selectedIndexParametro;
         ObservableCollection<ParametroCadena> _parametroList;
         #endregion
         #region Contructors
@@ -361,12 +361,12 @@ namespace CylaNo.ViewModels.Gestor
         }
         public int SelectedIndexParametro
         {
-            get { return _selectedParametroTipo; }
+            get { return _selectedIndexParametro; }
             set
             {
-                if (_selectedParametroTipo != value)
+                if (_selectedIndexParametro != value)
                 {
-                    this._selectedParametroTipo = value;
+                    this._selectedIndexParametro = value;
                     OnPropertyChanged(nameof(SelectedIndexParametro));
                 }
             }
