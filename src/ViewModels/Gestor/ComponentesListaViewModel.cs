@@ -199,7 +199,7 @@ namespace CylaNo.ViewModels.Gestor
             {
                 UserDialogs.Instance.ShowLoading("Cargando Datos...", MaskType.Black);
                 List<Componente> listaExport = new List<Componente>();
-                List<ComponenteLista> listaExport2 = new List<ComponenteLista>();
+                List<ComponenteLista> listaArchivo = new List<ComponenteLista>();
                 Response res = dataAccess.GetComponentes();
 
                 if (res.IsSuccess)
@@ -222,9 +222,9 @@ namespace CylaNo.ViewModels.Gestor
                         {
                             // Data is copied into ComponenteLista so the file has the same shape
                             // that Importar reads back.
-                            listaExport2.Add(new ComponenteLista { IdComponente = item.IdComponente, Descripcion = item.Descripcion });
+                            listaArchivo.Add(new ComponenteLista { IdComponente = item.IdComponente, Descripcion = item.Descripcion });
                         }
-                        string data = JsonConvert.SerializeObject(listaExport2);
+                        string data = JsonConvert.SerializeObject(listaArchivo);
                         string folderDestination = Xamarin.Forms.DependencyService.Get<IExportFilesToLocation>().GetFolderLocation();
                         string pathDestination = folderDestination + "Componentes.json";
 

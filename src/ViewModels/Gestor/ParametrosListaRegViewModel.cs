@@ -322,16 +322,16 @@ namespace CylaNo.ViewModels.Gestor
 
             // Types are matched by their stored text, so a parameter whose Tipo is not one of the
             // five names opens as "SIN TIPO".
-            var idx2 = 0;
+            var idxTipo = 0;
             for (int i = 0; i < TipoList.Count; i++)
             {
                 if (TipoList[i].Tipo == ObjParametro.Tipo)
                 {
-                    idx2 = i; break;
+                    idxTipo = i; break;
                 }
             }
 
-            SelectedIndexTipo = idx2;
+            SelectedIndexTipo = idxTipo;
         }
 
         #endregion

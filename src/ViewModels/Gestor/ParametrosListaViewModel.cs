@@ -310,7 +310,7 @@ namespace CylaNo.ViewModels.Gestor
 
                 // All parameters of every sheet are exported, not only the selected one.
                 List<ParametroCadena> listaExport = new List<ParametroCadena>();
-                List<ParametroCadenaLista> listaExport2 = new List<ParametroCadenaLista>();
+                List<ParametroCadenaLista> listaArchivo = new List<ParametroCadenaLista>();
 
                 var res = dataAccess.GetParametroCadenas();
 
@@ -332,7 +332,7 @@ namespace CylaNo.ViewModels.Gestor
                     {
                         foreach (var item in listaExport)
                         {
-                            listaExport2.Add(new ParametroCadenaLista
+                            listaArchivo.Add(new ParametroCadenaLista
                             {
                                 IdParametroCadena = item.IdParametroCadena,
                                 IdFichaTecnicaGeneral = item.IdFichaTecnicaGeneral,
@@ -342,7 +342,7 @@ namespace CylaNo.ViewModels.Gestor
                             });
                         }
 
-                        string data = JsonConvert.SerializeObject(listaExport2);
+                        string data = JsonConvert.SerializeObject(listaArchivo);
                         // Same folder and file name that Importar reads, so an export can be
                         // imported back.
                         string pathDestination = DependencyService.Get<IExportFilesToLocation>().GetFolderLocation() + "Parametros.json";

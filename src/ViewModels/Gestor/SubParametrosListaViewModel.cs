@@ -315,7 +315,7 @@ namespace CylaNo.ViewModels.Gestor
             {
                 UserDialogs.Instance.ShowLoading("Cargando Datos...", MaskType.Black);
                 List<SubParametroCadena> listaExport = new List<SubParametroCadena>();
-                List<SubParametroCadenaLista> listaExport2 = new List<SubParametroCadenaLista>();
+                List<SubParametroCadenaLista> listaArchivo = new List<SubParametroCadenaLista>();
 
                 Response res =  this.dataAccess.GetSubParametroCadenas();
                 if (res.IsSuccess)
@@ -336,7 +336,7 @@ namespace CylaNo.ViewModels.Gestor
                         {
                             // Only the five fields that Importar reads back are filled. The sheet
                             // and parameter display fields stay at their defaults in the file.
-                            listaExport2.Add(new SubParametroCadenaLista
+                            listaArchivo.Add(new SubParametroCadenaLista
                             {
                                 IdSubParametroCadena = item.IdSubParametroCadena,
                                 IdParametroCadena = item.IdParametroCadena,
@@ -346,7 +346,7 @@ namespace CylaNo.ViewModels.Gestor
                             });
                         }
                         //Procesando la Exportación
-                        var data = JsonConvert.SerializeObject(listaExport2);
+                        var data = JsonConvert.SerializeObject(listaArchivo);
                         String pathDestination = DependencyService.Get<IExportFilesToLocation>().GetFolderLocation() + "SubParametros.json";
                         // Overwrites any earlier export at the same path.
                         File.WriteAllText(pathDestination, data);
