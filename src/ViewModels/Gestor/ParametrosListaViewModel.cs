@@ -200,9 +200,9 @@ namespace CylaNo.ViewModels.Gestor
                 #region Codigo
                 // Only the success flag is checked; whether any sheet exists depends on what
                 // DataAccess reports.
-                var listReg = dataAccess.GetFichasTecnicasGeneral();
+                var listFichas = dataAccess.GetFichasTecnicasGeneral();
 
-                if (listReg.IsSuccess)
+                if (listFichas.IsSuccess)
                 {
                     mainViewModel.ParametrosListaReg = new ParametrosListaRegViewModel();
                     await navigationService.Navigate("ParametrosListaRegPage");

@@ -190,8 +190,8 @@ namespace CylaNo.ViewModels.Gestor
             {
                 // Only IsSuccess is checked here, not the size of the result, to decide whether
                 // technical sheets exist before opening the registration page.
-                Response listReg = this.dataAccess.GetFichasTecnicasGeneral();
-                if (listReg.IsSuccess)
+                Response listFichas = this.dataAccess.GetFichasTecnicasGeneral();
+                if (listFichas.IsSuccess)
                 {
                     // A fresh registration view model is placed on the main view model before
                     // navigating, so the page never reuses an earlier form state.
