@@ -190,8 +190,8 @@ namespace CylaNo.ViewModels.Gestor
             {
                 // Only IsSuccess is checked here, not the size of the result, to decide whether
                 // technical sheets exist before opening the registration page.
-                Response listReg = this.dataAccess.GetFichasTecnicasGeneral();
-                if (listReg.IsSuccess)
+                Response listFichas = this.dataAccess.GetFichasTecnicasGeneral();
+                if (listFichas.IsSuccess)
                 {
                     // A fresh registration view model is placed on the main view model before
                     // navigating, so the page never reuses an earlier form state.
@@ -253,7 +253,7 @@ namespace CylaNo.ViewModels.Gestor
                                 return;
                             }
                             //Reiniciando la tabla SubParametroCadenaRealm
-                            Response del = this.dataAccess.DeleteSubParametroCadenas();
+                            this.dataAccess.DeleteSubParametroCadenas();
 
                             //Cargando de ListaSubParametros
                             List<SubParametroCadenaRealm> subParametroCadenaList = new List<SubParametroCadenaRealm>();
@@ -315,7 +315,7 @@ namespace CylaNo.ViewModels.Gestor
             {
                 UserDialogs.Instance.ShowLoading("Cargando Datos...", MaskType.Black);
                 List<SubParametroCadena> listaExport = new List<SubParametroCadena>();
-                List<SubParametroCadenaLista> listaExport2 = new List<SubParametroCadenaLista>();
+                List<SubParametroCadenaLista> listaArchivo = new List<SubParametroCadenaLista>();
 
                 Response res =  this.dataAccess.GetSubParametroCadenas();
                 if (res.IsSuccess)
@@ -336,7 +336,7 @@ namespace CylaNo.ViewModels.Gestor
                         {
                             // Only the five fields that Importar reads back are filled. The sheet
                             // and parameter display fields stay at their defaults in the file.
-                            listaExport2.Add(new SubParametroCadenaLista
+                            listaArchivo.Add(new SubParametroCadenaLista
                             {
                                 IdSubParametroCadena = item.IdSubParametroCadena,
                                 IdParametroCadena = item.IdParametroCadena,
@@ -346,7 +346,7 @@ namespace CylaNo.ViewModels.Gestor
                             });
                         }
                         //Procesando la Exportación
-                        var data = JsonConvert.SerializeObject(listaExport2);
+                        var data = JsonConvert.SerializeObject(listaArchivo);
                         String pathDestination = DependencyService.Get<IExportFilesToLocation>().GetFolderLocation() + "SubParametros.json";
                         // Overwrites any earlier export at the same path.
                         File.WriteAllText(pathDestination, data);
@@ -383,7 +383,6 @@ namespace CylaNo.ViewModels.Gestor
                 UserDialogs.Instance.ShowLoading("Cargando...", MaskType.Black);
                 this.IsRunning = true;
 
-                bool swShowMsg = true;
                 // A new collection is assigned up front so the bound list is emptied even when the
                 // query fails.
                 this.MisSubParametros = new ObservableCollection<SubParametroCadenaLista>();
