@@ -113,7 +113,7 @@ namespace CylaNo.Models
         {
             try
             {
-                int nroDefectos = 0;
+                int idFichaTecnicaCadena = 0;
                 foreach (OrdenTrabajoView o in App.globalListOrdenTrabajo)
                 {
                     // Looks up an existing record by work-order detail, work order and span;
@@ -128,13 +128,11 @@ namespace CylaNo.Models
 
                     if (responseFichaTecnica.IsSuccess)
                     {
-                        // Despite its name, nroDefectos holds the found record's id, which is
-                        // passed as the key to update.
-                        nroDefectos = ((FichaTecnicaCadena)responseFichaTecnica.Result).IdFichaTecnicaCadena;
+                        idFichaTecnicaCadena = ((FichaTecnicaCadena)responseFichaTecnica.Result).IdFichaTecnicaCadena;
                         FichaTecnicaCadena fichaTecnica = (FichaTecnicaCadena)responseFichaTecnica.Result;
                         // The update copies the stored detail fields so they are kept; only the
                         // defect flag, date and time change.
-                        dataAccess.UpdateFichaTecnicaCadena(nroDefectos, new FichaTecnicaCadenaRealm()
+                        dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena, new FichaTecnicaCadenaRealm()
                         {
                             IdOrdenTrabajoInterno = o.IdOrdenTrabajoInterno,
                             IdOrdenTrabajo = o.IdOrdenTrabajo,
