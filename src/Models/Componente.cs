@@ -189,7 +189,7 @@ namespace CylaNo.Models
         {
             try
             {
-                int _IdFIchaTecnicaCadena = 0;
+                int idFichaTecnicaCadena = 0;
                 Response response = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
                 {
                     IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
@@ -201,26 +201,26 @@ namespace CylaNo.Models
                 {
                     // The cast assumes a successful lookup always returns a FichaTecnicaCadena in
                     // Result.
-                    _IdFIchaTecnicaCadena = ((FichaTecnicaCadena)response.Result).IdFichaTecnicaCadena;
-                    FichaTecnicaCadena _FichaTecnicaCadena = ((FichaTecnicaCadena)response.Result);
+                    idFichaTecnicaCadena = ((FichaTecnicaCadena)response.Result).IdFichaTecnicaCadena;
+                    FichaTecnicaCadena fichaTecnicaCadena = ((FichaTecnicaCadena)response.Result);
 
-                    this.dataAccess.UpdateFichaTecnicaCadena(_IdFIchaTecnicaCadena, new FichaTecnicaCadenaRealm
+                    this.dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
                     {
                         IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                         IdOrdenTrabajo = App.globalOrdenTrabajo.IdOrdenTrabajo,
                         IdOrdenTrabajoDetalle = App.globalOrdenTrabajo.IdOrdenTrabajoDetalle,
                         IdVano = App.globalVano.IdVano,
                         IdComponente = this.IdComponente,
-                        IdTipoCadena = _FichaTecnicaCadena.IdTipoCadena != 0 ? _FichaTecnicaCadena.IdTipoCadena : 0,
-                        IdTipoEstructura = _FichaTecnicaCadena.IdTipoEstructura != 0 ? _FichaTecnicaCadena.IdTipoEstructura : 0,
-                        IdFichaTecnicaGeneral = _FichaTecnicaCadena.IdFichaTecnicaGeneral != 0 ? _FichaTecnicaCadena.IdFichaTecnicaGeneral : 0,
-                        IdParametroCadena = _FichaTecnicaCadena.IdParametroCadena != 0 ? _FichaTecnicaCadena.IdParametroCadena : 0,
-                        IdSubParametroCadena = _FichaTecnicaCadena.IdSubParametroCadena != 0 ? _FichaTecnicaCadena.IdSubParametroCadena : 0,
-                        Numerico = _FichaTecnicaCadena.Numerico != "" ? _FichaTecnicaCadena.Numerico : "",
-                        Observaciones = _FichaTecnicaCadena.Observaciones != "" ? _FichaTecnicaCadena.Observaciones : "",
-                        Lista = _FichaTecnicaCadena.Lista != "" ? _FichaTecnicaCadena.Lista : "",
-                        Archivo = _FichaTecnicaCadena.Archivo != "" ? _FichaTecnicaCadena.Archivo : "",
-                        Texto = _FichaTecnicaCadena.Texto != "" ? _FichaTecnicaCadena.Texto : "",
+                        IdTipoCadena = fichaTecnicaCadena.IdTipoCadena != 0 ? fichaTecnicaCadena.IdTipoCadena : 0,
+                        IdTipoEstructura = fichaTecnicaCadena.IdTipoEstructura != 0 ? fichaTecnicaCadena.IdTipoEstructura : 0,
+                        IdFichaTecnicaGeneral = fichaTecnicaCadena.IdFichaTecnicaGeneral != 0 ? fichaTecnicaCadena.IdFichaTecnicaGeneral : 0,
+                        IdParametroCadena = fichaTecnicaCadena.IdParametroCadena != 0 ? fichaTecnicaCadena.IdParametroCadena : 0,
+                        IdSubParametroCadena = fichaTecnicaCadena.IdSubParametroCadena != 0 ? fichaTecnicaCadena.IdSubParametroCadena : 0,
+                        Numerico = fichaTecnicaCadena.Numerico != "" ? fichaTecnicaCadena.Numerico : "",
+                        Observaciones = fichaTecnicaCadena.Observaciones != "" ? fichaTecnicaCadena.Observaciones : "",
+                        Lista = fichaTecnicaCadena.Lista != "" ? fichaTecnicaCadena.Lista : "",
+                        Archivo = fichaTecnicaCadena.Archivo != "" ? fichaTecnicaCadena.Archivo : "",
+                        Texto = fichaTecnicaCadena.Texto != "" ? fichaTecnicaCadena.Texto : "",
                         ConDefecto = conDefecto,
                         FechaRegistro = DateTime.Now.ToShortDateString(),
                         HoraRegistro = DateTime.Now.ToLongTimeString()

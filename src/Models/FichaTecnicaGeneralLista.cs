@@ -66,7 +66,7 @@ namespace CylaNo.Models
         {
             try
             {
-                int _IdFIchaTecnicaCadena = 0;
+                int idFichaTecnicaCadena = 0;
                 Response response = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
                 {
                     IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
@@ -77,12 +77,12 @@ namespace CylaNo.Models
 
                 if (response.IsSuccess)
                 {
-                    FichaTecnicaCadena _FichaTecnicaCadena = ((FichaTecnicaCadena)response.Result);
-                    _IdFIchaTecnicaCadena = ((FichaTecnicaCadena)response.Result).IdFichaTecnicaCadena;
+                    FichaTecnicaCadena fichaTecnicaCadena = ((FichaTecnicaCadena)response.Result);
+                    idFichaTecnicaCadena = ((FichaTecnicaCadena)response.Result).IdFichaTecnicaCadena;
 
                     // Chain and structure types are copied from the stored row on update, not
                     // taken from the current selection.
-                    this.dataAccess.UpdateFichaTecnicaCadena(_IdFIchaTecnicaCadena, new FichaTecnicaCadenaRealm
+                    this.dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
                     {
                         IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                         IdOrdenTrabajo = App.globalOrdenTrabajo.IdOrdenTrabajo,
@@ -90,15 +90,15 @@ namespace CylaNo.Models
                         IdVano = App.globalVano.IdVano,
                         IdComponente = this.IdComponente,
                         IdFichaTecnicaGeneral = this.IdFichaTecnicaGeneral,
-                        IdTipoCadena = _FichaTecnicaCadena.IdTipoCadena != 0 ? _FichaTecnicaCadena.IdTipoCadena : 0,
-                        IdTipoEstructura = _FichaTecnicaCadena.IdTipoEstructura != 0 ? _FichaTecnicaCadena.IdTipoEstructura : 0,
-                        IdParametroCadena = _FichaTecnicaCadena.IdParametroCadena != 0 ? _FichaTecnicaCadena.IdParametroCadena : 0,
-                        IdSubParametroCadena = _FichaTecnicaCadena.IdSubParametroCadena != 0 ? _FichaTecnicaCadena.IdSubParametroCadena : 0,
-                        Numerico = _FichaTecnicaCadena.Numerico != "" ? _FichaTecnicaCadena.Numerico : "",
-                        Observaciones = _FichaTecnicaCadena.Observaciones != "" ? _FichaTecnicaCadena.Observaciones : "",
-                        Lista = _FichaTecnicaCadena.Lista != "" ? _FichaTecnicaCadena.Lista : "",
-                        Archivo = _FichaTecnicaCadena.Archivo != "" ? _FichaTecnicaCadena.Archivo : "",
-                        Texto = _FichaTecnicaCadena.Texto != "" ? _FichaTecnicaCadena.Texto : "",
+                        IdTipoCadena = fichaTecnicaCadena.IdTipoCadena != 0 ? fichaTecnicaCadena.IdTipoCadena : 0,
+                        IdTipoEstructura = fichaTecnicaCadena.IdTipoEstructura != 0 ? fichaTecnicaCadena.IdTipoEstructura : 0,
+                        IdParametroCadena = fichaTecnicaCadena.IdParametroCadena != 0 ? fichaTecnicaCadena.IdParametroCadena : 0,
+                        IdSubParametroCadena = fichaTecnicaCadena.IdSubParametroCadena != 0 ? fichaTecnicaCadena.IdSubParametroCadena : 0,
+                        Numerico = fichaTecnicaCadena.Numerico != "" ? fichaTecnicaCadena.Numerico : "",
+                        Observaciones = fichaTecnicaCadena.Observaciones != "" ? fichaTecnicaCadena.Observaciones : "",
+                        Lista = fichaTecnicaCadena.Lista != "" ? fichaTecnicaCadena.Lista : "",
+                        Archivo = fichaTecnicaCadena.Archivo != "" ? fichaTecnicaCadena.Archivo : "",
+                        Texto = fichaTecnicaCadena.Texto != "" ? fichaTecnicaCadena.Texto : "",
                         ConDefecto = conDefecto,
                         FechaRegistro = DateTime.Now.ToShortDateString(),
                         HoraRegistro = DateTime.Now.ToLongTimeString()

@@ -210,7 +210,7 @@ namespace CylaNo.Models
         {
             try
             {                
-                int IdFichaTecnicaCadena = 0;
+                int idFichaTecnicaCadena = 0;
                 Response response = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
                 {
                     IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
@@ -222,11 +222,11 @@ namespace CylaNo.Models
                 }, 3);
                 if (response.IsSuccess)
                 {
-                    IdFichaTecnicaCadena = ((FichaTecnicaCadena)response.Result).IdFichaTecnicaCadena;
-                    var _fichaTecnicaCadena = (FichaTecnicaCadena)response.Result;
+                    idFichaTecnicaCadena = ((FichaTecnicaCadena)response.Result).IdFichaTecnicaCadena;
+                    var fichaTecnicaCadena = (FichaTecnicaCadena)response.Result;
                     // Update keeps the values already typed in (sub-parameter, numeric, list,
                     // file, text, notes) and refreshes the context ids and the timestamp.
-                    dataAccess.UpdateFichaTecnicaCadena(IdFichaTecnicaCadena, new FichaTecnicaCadenaRealm
+                    dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
                     {
                         IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                         IdOrdenTrabajo = App.globalOrdenTrabajo.IdOrdenTrabajo,
@@ -237,12 +237,12 @@ namespace CylaNo.Models
                         IdTipoEstructura = App.idxSelectTipoEstructura,
                         IdParametroCadena = this.IdParametroCadena, //LA MAS IMPORTANTE POR ESTO SE MIUESTRA O HACE ENFASIS EN EL LLAMADO
                         IdFichaTecnicaGeneral = this.IdFichaTecnicaGeneral,
-                        IdSubParametroCadena = _fichaTecnicaCadena.IdSubParametroCadena != 0 ? _fichaTecnicaCadena.IdSubParametroCadena : 0,
-                        Numerico = _fichaTecnicaCadena.Numerico != "" ? _fichaTecnicaCadena.Numerico : "",
-                        Observaciones = _fichaTecnicaCadena.Observaciones != "" ? _fichaTecnicaCadena.Observaciones : "",
-                        Lista = _fichaTecnicaCadena.Lista != "" ? _fichaTecnicaCadena.Lista : "",
-                        Archivo = _fichaTecnicaCadena.Archivo != "" ? _fichaTecnicaCadena.Archivo : "",
-                        Texto = _fichaTecnicaCadena.Texto != "" ? _fichaTecnicaCadena.Texto : "",
+                        IdSubParametroCadena = fichaTecnicaCadena.IdSubParametroCadena != 0 ? fichaTecnicaCadena.IdSubParametroCadena : 0,
+                        Numerico = fichaTecnicaCadena.Numerico != "" ? fichaTecnicaCadena.Numerico : "",
+                        Observaciones = fichaTecnicaCadena.Observaciones != "" ? fichaTecnicaCadena.Observaciones : "",
+                        Lista = fichaTecnicaCadena.Lista != "" ? fichaTecnicaCadena.Lista : "",
+                        Archivo = fichaTecnicaCadena.Archivo != "" ? fichaTecnicaCadena.Archivo : "",
+                        Texto = fichaTecnicaCadena.Texto != "" ? fichaTecnicaCadena.Texto : "",
                         ConDefecto = "SI",
                         FechaRegistro = DateTime.Now.ToShortDateString(),
                         HoraRegistro = DateTime.Now.ToLongTimeString()

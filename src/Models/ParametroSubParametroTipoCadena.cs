@@ -292,7 +292,7 @@ namespace CylaNo.Models
         {
             try
             {
-                int nextID = 0;
+                int idFichaTecnicaCadena = 0;
                 var fichaExistente = this.dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm()
                 {
                     IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
@@ -309,12 +309,12 @@ namespace CylaNo.Models
                 if (fichaExistente.IsSuccess)
                 {
                     //Actualiza el registro
-                    nextID = ((FichaTecnicaCadena)fichaExistente.Result).IdFichaTecnicaCadena;
+                    idFichaTecnicaCadena = ((FichaTecnicaCadena)fichaExistente.Result).IdFichaTecnicaCadena;
                     var result = (FichaTecnicaCadena)fichaExistente.Result;
                     // The parameter id comes from this sub-parameter, not from
                     // App.globalParametroCadena. The lookup key used the global one, so the two
                     // must agree for the record to keep matching.
-                    this.dataAccess.UpdateFichaTecnicaCadena(nextID,
+                    this.dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena,
                         new FichaTecnicaCadenaRealm()
                         {
                             IdOrdenTrabajoInterno = result.IdOrdenTrabajoInterno,
