@@ -99,18 +99,18 @@ namespace CylaNo.ViewModels
                 //Mostrar desde Ficha Tecnica - App Anterior
                 IsVisibleOrdenTrabajoPicker = true;
                 IsVisibleOrdenTrabajoLabel = false;
-                // If the remembered work order is not found, tot stays 0, so a saved restore falls
-                // back to the first entry.
-                int tot = 0;
+                // If the remembered work order is not found, indexOrdenTrabajo stays 0, so a saved
+                // restore falls back to the first entry.
+                int indexOrdenTrabajo = 0;
                 for (int i = 0; i < ListaOrdenTrabajo.Count; i++)
                 {
                     if (ListaOrdenTrabajo[i].IdOrdenTrabajoInterno == App.idxSelectOrdenTrabajo)
                     {
-                        tot = (i);
+                        indexOrdenTrabajo = (i);
                         break;
                     }
                 }
-                if (saved) SelectedIndexOrdenTrabajo = tot;
+                if (saved) SelectedIndexOrdenTrabajo = indexOrdenTrabajo;
                 else SelectedIndexOrdenTrabajo = -1;
             }
 
@@ -127,16 +127,16 @@ namespace CylaNo.ViewModels
             }
 
             //Mostrar desde Ficha Tecnica - App Anterior
-            int i2 = 0;
+            int indexTipoCadena = 0;
             for (int i = 0; i < ListaTipoCadena.Count; i++)
             {
                 if (ListaTipoCadena[i].IdTipoCadena == App.idxSelectTipoCadena)
                 {
-                    i2 = (i);
+                    indexTipoCadena = (i);
                     break;
                 }
             }
-            if (saved) SelectedIndexTipoCadena = i2;
+            if (saved) SelectedIndexTipoCadena = indexTipoCadena;
             else SelectedIndexTipoCadena = -1;
 
             // Loads components immediately, even before any picker selection. The lookup then uses
