@@ -411,18 +411,18 @@ namespace CylaNo.ViewModels
                             // Only the first record per component is read. When a component has
                             // several records, which one decides its state depends on the order of
                             // ListaFicha.
-                            var res2 = ListaFicha.Where(a => a.IdComponente == item.IdComponente).FirstOrDefault();
-                            if (res2 != null)
+                            var fichaComponente = ListaFicha.Where(a => a.IdComponente == item.IdComponente).FirstOrDefault();
+                            if (fichaComponente != null)
                             {
-                                if (res2.ConDefecto == "NO") item.Estado = "REVISADO";
+                                if (fichaComponente.ConDefecto == "NO") item.Estado = "REVISADO";
                                 else
                                 {
                                     //Verificar que todos tenga parametros o subparametros pendiente
-                                    if (res2.IdParametroCadena > 0 && res2.IdSubParametroCadena > 0 && res2.IdComponente > 0 && res2.IdTipoCadena > 0)
+                                    if (fichaComponente.IdParametroCadena > 0 && fichaComponente.IdSubParametroCadena > 0 && fichaComponente.IdComponente > 0 && fichaComponente.IdTipoCadena > 0)
                                     {
                                         item.Estado = "REVISADO";
                                     }
-                                    else if (res2.IdParametroCadena == 0 && res2.IdSubParametroCadena == 0 && res2.IdTipoCadena == 0)
+                                    else if (fichaComponente.IdParametroCadena == 0 && fichaComponente.IdSubParametroCadena == 0 && fichaComponente.IdTipoCadena == 0)
                                     {
                                         item.Estado = "PENDIENTE";
                                     }

@@ -496,13 +496,13 @@ namespace CylaNo.ViewModels
                     // Strings are looked up by work order, string type and span. The second
                     // argument to GetFichaTecnicaCadenaByParametros selects which of these fields
                     // act as the filter.
-                    var fichaTecCadena_ = new FichaTecnicaCadenaRealm()
+                    var filtro = new FichaTecnicaCadenaRealm()
                     {
                         IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                         IdTipoCadena = App.idxSelectTipoCadena,
                         IdVano = App.globalVano.IdVano
                     };
-                    Response ficha = dataAccess.GetFichaTecnicaCadenaByParametros(fichaTecCadena_, 5);
+                    Response ficha = dataAccess.GetFichaTecnicaCadenaByParametros(filtro, 5);
                     if (ficha.IsSuccess)
                         ListaFicha = (List<FichaTecnicaCadena>)ficha.Result;
                 }
@@ -510,13 +510,13 @@ namespace CylaNo.ViewModels
                 {
                     // Structures are looked up by work order, structure type and span, using
                     // filter mode 7.
-                    var fichaTecCadena_ = new FichaTecnicaCadenaRealm()
+                    var filtro = new FichaTecnicaCadenaRealm()
                     {
                         IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                         IdTipoEstructura = App.idxSelectTipoEstructura,
                         IdVano = App.globalVano.IdVano
                     };
-                    Response ficha = dataAccess.GetFichaTecnicaCadenaByParametros(fichaTecCadena_, 7);
+                    Response ficha = dataAccess.GetFichaTecnicaCadenaByParametros(filtro, 7);
                     if (ficha.IsSuccess)
                         ListaFicha = (List<FichaTecnicaCadena>)ficha.Result;
 
@@ -525,13 +525,13 @@ namespace CylaNo.ViewModels
                 {
                     // Other components are looked up by work order, span and component id, using
                     // filter mode 8.
-                    var fichaTecCadena_ = new FichaTecnicaCadenaRealm()
+                    var filtro = new FichaTecnicaCadenaRealm()
                     {
                         IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                         IdVano = App.globalVano.IdVano,
                         IdComponente = App.globalComponente.IdComponente
                     };
-                    Response ficha = dataAccess.GetFichaTecnicaCadenaByParametros(fichaTecCadena_, 8);
+                    Response ficha = dataAccess.GetFichaTecnicaCadenaByParametros(filtro, 8);
 
                     if (ficha.IsSuccess)
                         ListaFicha = (List<FichaTecnicaCadena>)ficha.Result;
@@ -567,12 +567,12 @@ namespace CylaNo.ViewModels
                                 item.IsVisibleTipo = true;
                             // Only the first saved record per IdParametroCadena decides the
                             // status.
-                            var res2 = ListaFicha.Where(a => a.IdParametroCadena == item.IdParametroCadena).FirstOrDefault();
-                            if (res2 != null)
+                            var fichaParametro = ListaFicha.Where(a => a.IdParametroCadena == item.IdParametroCadena).FirstOrDefault();
+                            if (fichaParametro != null)
                             {
                                 // A record saved with ConDefecto "NO" is reviewed no matter which
                                 // ids it holds.
-                                if (res2.ConDefecto == "NO")
+                                if (fichaParametro.ConDefecto == "NO")
                                 {
                                     item.Estado = "REVISADO";
                                 }
@@ -581,12 +581,12 @@ namespace CylaNo.ViewModels
                                     // A record with a defect counts as reviewed unless all four
                                     // ids are 0. For example, ids 3, 0, 2, 0 give REVISADO, while
                                     // 0, 0, 0, 0 gives PENDIENTE.
-                                    if (res2.IdParametroCadena > 0 && res2.IdSubParametroCadena > 0 && res2.IdComponente > 0 && res2.IdTipoCadena > 0)
+                                    if (fichaParametro.IdParametroCadena > 0 && fichaParametro.IdSubParametroCadena > 0 && fichaParametro.IdComponente > 0 && fichaParametro.IdTipoCadena > 0)
                                     {
                                         item.Estado = "REVISADO";
                                     }
                                     else
-                                        if (res2.IdParametroCadena == 0 && res2.IdSubParametroCadena == 0 && res2.IdComponente == 0 && res2.IdTipoCadena == 0)
+                                        if (fichaParametro.IdParametroCadena == 0 && fichaParametro.IdSubParametroCadena == 0 && fichaParametro.IdComponente == 0 && fichaParametro.IdTipoCadena == 0)
                                     {
                                         item.Estado = "PENDIENTE";
                                     }
