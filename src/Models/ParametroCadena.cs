@@ -110,7 +110,7 @@ namespace CylaNo.Models
 
                     // The chosen parameter is published globally for the pages opened below.
                     App.globalParametroCadena = this;
-                    SubParametroCadena _auxSubPar = new SubParametroCadena();
+                    SubParametroCadena subParametro = new SubParametroCadena();
 
                     Response subParam = dataAccess.GetSubParametroCadenasByParametro(IdParametroCadena);
                     // When a sub-parameter exists, the page type comes from its Tipo, not the
@@ -118,10 +118,10 @@ namespace CylaNo.Models
                     // the final else branch opens the sub-parameter page.
                     if (subParam.IsSuccess)
                     {
-                        _auxSubPar = (SubParametroCadena)subParam.Result;
-                        if (!String.IsNullOrEmpty(_auxSubPar.Tipo) && _auxSubPar.Tipo.ToUpper() != "SIN TIPO")
+                        subParametro = (SubParametroCadena)subParam.Result;
+                        if (!String.IsNullOrEmpty(subParametro.Tipo) && subParametro.Tipo.ToUpper() != "SIN TIPO")
                         {
-                            TipoParametroSubParametro = _auxSubPar.Tipo;
+                            TipoParametroSubParametro = subParametro.Tipo;
                             IsVisibleTipo = false;
                         }
 

@@ -579,7 +579,7 @@ namespace CylaNo.ViewModels
         {
             try
             {
-                int _idFichaTecnicaCadena = 0;
+                int idFichaTecnicaCadena = 0;
                 var ficha = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
                 {
                     IdOrdenTrabajoInterno = fichaTecnicaCadena.IdOrdenTrabajoInterno,
@@ -592,10 +592,10 @@ namespace CylaNo.ViewModels
                 }, 102);
                 if (ficha.IsSuccess)
                 {
-                    _idFichaTecnicaCadena = ((FichaTecnicaCadena)ficha.Result).IdFichaTecnicaCadena;
+                    idFichaTecnicaCadena = ((FichaTecnicaCadena)ficha.Result).IdFichaTecnicaCadena;
 
                     FichaTecnicaCadena fichaExiste = (FichaTecnicaCadena)ficha.Result;
-                    dataAccess.UpdateFichaTecnicaCadena(_idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
+                    dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
                     {
                         IdOrdenTrabajoInterno = fichaExiste.IdOrdenTrabajoInterno,
                         IdOrdenTrabajo = fichaExiste.IdOrdenTrabajo,
@@ -652,30 +652,30 @@ namespace CylaNo.ViewModels
         /// non-null. On update the existing structure type, sheet, parameter, subparameter and
         /// captured values are kept, and only ConDefecto and the timestamp change.
         /// </summary>
-        private void GuardarFichaTecnicaCadena_Componente(string conDefecto, int _idComponente)
+        private void GuardarFichaTecnicaCadena_Componente(string conDefecto, int idComponente)
         {
             try
             {
-                int _idFichaTecnicaCadena = 0;
+                int idFichaTecnicaCadena = 0;
                 var ficha = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
                 {
                     IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                     IdVano = App.globalVano.IdVano,
                     IdTipoCadena = App.idxSelectTipoCadena,
-                    IdComponente = _idComponente
+                    IdComponente = idComponente
                 }, 2);
                 if (ficha.IsSuccess)
                 {
-                    _idFichaTecnicaCadena = ((FichaTecnicaCadena)ficha.Result).IdFichaTecnicaCadena;
+                    idFichaTecnicaCadena = ((FichaTecnicaCadena)ficha.Result).IdFichaTecnicaCadena;
 
                     FichaTecnicaCadena fichaExiste = (FichaTecnicaCadena)ficha.Result;
-                    dataAccess.UpdateFichaTecnicaCadena(_idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
+                    dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
                     {
                         IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                         IdOrdenTrabajo = App.globalOrdenTrabajo.IdOrdenTrabajo,
                         IdOrdenTrabajoDetalle = App.globalOrdenTrabajo.IdOrdenTrabajoDetalle,
                         IdVano = App.globalVano.IdVano,
-                        IdComponente = _idComponente,
+                        IdComponente = idComponente,
                         IdTipoCadena = App.idxSelectTipoCadena,
                         IdTipoEstructura = fichaExiste.IdTipoEstructura != 0 ? fichaExiste.IdTipoEstructura : 0,
                         IdFichaTecnicaGeneral = fichaExiste.IdFichaTecnicaGeneral != 0 ? fichaExiste.IdFichaTecnicaGeneral : 0,
@@ -700,7 +700,7 @@ namespace CylaNo.ViewModels
                         IdOrdenTrabajo = App.globalOrdenTrabajo.IdOrdenTrabajo,
                         IdOrdenTrabajoDetalle = App.globalOrdenTrabajo.IdOrdenTrabajoDetalle,
                         IdVano = App.globalVano.IdVano,
-                        IdComponente = _idComponente,
+                        IdComponente = idComponente,
                         IdTipoCadena = App.idxSelectTipoCadena,
                         ConDefecto = conDefecto,
                         FechaRegistro = DateTime.Now.ToShortDateString(),
