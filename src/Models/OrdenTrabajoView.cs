@@ -95,7 +95,7 @@ namespace CylaNo.Models
 
                 if (this.IdOrdenTrabajoInterno > 0)
                 {
-                    this.mainViewModel.RegManualOT = new RegManualOTViewModel((OrdenTrabajo)this);
+                    this.mainViewModel.RegManualOT = new RegManualOTViewModel(this);
                     await navigationService.Navigate("RegManualOTPage");
                 }
                 else
