@@ -99,18 +99,18 @@ namespace CylaNo.ViewModels
                 //Mostrar desde Ficha Tecnica - App Anterior
                 IsVisibleOrdenTrabajoPicker = true;
                 IsVisibleOrdenTrabajoLabel = false;
-                // If the remembered work order is not found, tot stays 0, so a saved restore falls
-                // back to the first entry.
-                int tot = 0;
+                // If the remembered work order is not found, indexOrdenTrabajo stays 0, so a saved
+                // restore falls back to the first entry.
+                int indexOrdenTrabajo = 0;
                 for (int i = 0; i < ListaOrdenTrabajo.Count; i++)
                 {
                     if (ListaOrdenTrabajo[i].IdOrdenTrabajoInterno == App.idxSelectOrdenTrabajo)
                     {
-                        tot = (i);
+                        indexOrdenTrabajo = (i);
                         break;
                     }
                 }
-                if (saved) SelectedIndexOrdenTrabajo = tot;
+                if (saved) SelectedIndexOrdenTrabajo = indexOrdenTrabajo;
                 else SelectedIndexOrdenTrabajo = -1;
             }
 
@@ -127,16 +127,16 @@ namespace CylaNo.ViewModels
             }
 
             //Mostrar desde Ficha Tecnica - App Anterior
-            int i2 = 0;
+            int indexTipoCadena = 0;
             for (int i = 0; i < ListaTipoCadena.Count; i++)
             {
                 if (ListaTipoCadena[i].IdTipoCadena == App.idxSelectTipoCadena)
                 {
-                    i2 = (i);
+                    indexTipoCadena = (i);
                     break;
                 }
             }
-            if (saved) SelectedIndexTipoCadena = i2;
+            if (saved) SelectedIndexTipoCadena = indexTipoCadena;
             else SelectedIndexTipoCadena = -1;
 
             // Loads components immediately, even before any picker selection. The lookup then uses
@@ -411,18 +411,18 @@ namespace CylaNo.ViewModels
                             // Only the first record per component is read. When a component has
                             // several records, which one decides its state depends on the order of
                             // ListaFicha.
-                            var res2 = ListaFicha.Where(a => a.IdComponente == item.IdComponente).FirstOrDefault();
-                            if (res2 != null)
+                            var fichaComponente = ListaFicha.Where(a => a.IdComponente == item.IdComponente).FirstOrDefault();
+                            if (fichaComponente != null)
                             {
-                                if (res2.ConDefecto == "NO") item.Estado = "REVISADO";
+                                if (fichaComponente.ConDefecto == "NO") item.Estado = "REVISADO";
                                 else
                                 {
                                     //Verificar que todos tenga parametros o subparametros pendiente
-                                    if (res2.IdParametroCadena > 0 && res2.IdSubParametroCadena > 0 && res2.IdComponente > 0 && res2.IdTipoCadena > 0)
+                                    if (fichaComponente.IdParametroCadena > 0 && fichaComponente.IdSubParametroCadena > 0 && fichaComponente.IdComponente > 0 && fichaComponente.IdTipoCadena > 0)
                                     {
                                         item.Estado = "REVISADO";
                                     }
-                                    else if (res2.IdParametroCadena == 0 && res2.IdSubParametroCadena == 0 && res2.IdTipoCadena == 0)
+                                    else if (fichaComponente.IdParametroCadena == 0 && fichaComponente.IdSubParametroCadena == 0 && fichaComponente.IdTipoCadena == 0)
                                     {
                                         item.Estado = "PENDIENTE";
                                     }
@@ -579,7 +579,7 @@ namespace CylaNo.ViewModels
         {
             try
             {
-                int _idFichaTecnicaCadena = 0;
+                int idFichaTecnicaCadena = 0;
                 var ficha = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
                 {
                     IdOrdenTrabajoInterno = fichaTecnicaCadena.IdOrdenTrabajoInterno,
@@ -592,10 +592,10 @@ namespace CylaNo.ViewModels
                 }, 102);
                 if (ficha.IsSuccess)
                 {
-                    _idFichaTecnicaCadena = ((FichaTecnicaCadena)ficha.Result).IdFichaTecnicaCadena;
+                    idFichaTecnicaCadena = ((FichaTecnicaCadena)ficha.Result).IdFichaTecnicaCadena;
 
                     FichaTecnicaCadena fichaExiste = (FichaTecnicaCadena)ficha.Result;
-                    dataAccess.UpdateFichaTecnicaCadena(_idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
+                    dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
                     {
                         IdOrdenTrabajoInterno = fichaExiste.IdOrdenTrabajoInterno,
                         IdOrdenTrabajo = fichaExiste.IdOrdenTrabajo,
@@ -652,30 +652,30 @@ namespace CylaNo.ViewModels
         /// non-null. On update the existing structure type, sheet, parameter, subparameter and
         /// captured values are kept, and only ConDefecto and the timestamp change.
         /// </summary>
-        private void GuardarFichaTecnicaCadena_Componente(string conDefecto, int _idComponente)
+        private void GuardarFichaTecnicaCadena_Componente(string conDefecto, int idComponente)
         {
             try
             {
-                int _idFichaTecnicaCadena = 0;
+                int idFichaTecnicaCadena = 0;
                 var ficha = dataAccess.GetFichaTecnicaCadenaByParametros(new FichaTecnicaCadenaRealm
                 {
                     IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                     IdVano = App.globalVano.IdVano,
                     IdTipoCadena = App.idxSelectTipoCadena,
-                    IdComponente = _idComponente
+                    IdComponente = idComponente
                 }, 2);
                 if (ficha.IsSuccess)
                 {
-                    _idFichaTecnicaCadena = ((FichaTecnicaCadena)ficha.Result).IdFichaTecnicaCadena;
+                    idFichaTecnicaCadena = ((FichaTecnicaCadena)ficha.Result).IdFichaTecnicaCadena;
 
                     FichaTecnicaCadena fichaExiste = (FichaTecnicaCadena)ficha.Result;
-                    dataAccess.UpdateFichaTecnicaCadena(_idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
+                    dataAccess.UpdateFichaTecnicaCadena(idFichaTecnicaCadena, new FichaTecnicaCadenaRealm
                     {
                         IdOrdenTrabajoInterno = App.idxSelectOrdenTrabajo,
                         IdOrdenTrabajo = App.globalOrdenTrabajo.IdOrdenTrabajo,
                         IdOrdenTrabajoDetalle = App.globalOrdenTrabajo.IdOrdenTrabajoDetalle,
                         IdVano = App.globalVano.IdVano,
-                        IdComponente = _idComponente,
+                        IdComponente = idComponente,
                         IdTipoCadena = App.idxSelectTipoCadena,
                         IdTipoEstructura = fichaExiste.IdTipoEstructura != 0 ? fichaExiste.IdTipoEstructura : 0,
                         IdFichaTecnicaGeneral = fichaExiste.IdFichaTecnicaGeneral != 0 ? fichaExiste.IdFichaTecnicaGeneral : 0,
@@ -700,7 +700,7 @@ namespace CylaNo.ViewModels
                         IdOrdenTrabajo = App.globalOrdenTrabajo.IdOrdenTrabajo,
                         IdOrdenTrabajoDetalle = App.globalOrdenTrabajo.IdOrdenTrabajoDetalle,
                         IdVano = App.globalVano.IdVano,
-                        IdComponente = _idComponente,
+                        IdComponente = idComponente,
                         IdTipoCadena = App.idxSelectTipoCadena,
                         ConDefecto = conDefecto,
                         FechaRegistro = DateTime.Now.ToShortDateString(),
