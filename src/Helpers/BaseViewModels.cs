@@ -103,8 +103,7 @@ namespace CylaNo.Helpers
         public static async System.Threading.Tasks.Task<bool> ShowMessageQuestion(string title, string message)
         {
             // True when SI is tapped, false for NO.
-            var answer = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(title, message, "SI", "NO");
-            return answer;
+            return await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(title, message, "SI", "NO");
         }
         #endregion
         #region Metodos para Procesa Notificaciones y Mensajes

@@ -50,11 +50,10 @@ namespace CylaNo.Pages
                         if (file == null)
                             return;
 
-                        string pathTempFile = file.Path;
                         string pathDestination = DependencyService.Get<IExportFilesToLocation>().GetFolderTemp() + fileName;
                         if (File.Exists(file.Path))
                         {
-                            DependencyService.Get<IFileManager>().MoveFile(pathTempFile, pathDestination);
+                            DependencyService.Get<IFileManager>().MoveFile(file.Path, pathDestination);
                         }
                         // The preview reads the photo where it was moved to.
                         Imagen.Source = ImageSource.FromFile(pathDestination);

@@ -17,10 +17,9 @@ namespace CylaNo.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            var viewModel = (mainViewModel.ParametroCadena);
             // ParametroCadena may not be set yet when the page appears; the refresh is then
             // skipped rather than throwing.
-            viewModel?.OnAppearing();
+            mainViewModel.ParametroCadena?.OnAppearing();
         }
     }
 }

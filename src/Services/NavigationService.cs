@@ -203,8 +203,7 @@ namespace CylaNo.Services
                         {
                             // Ends the process at once; no app lifecycle callbacks run and nothing
                             // further is saved.
-                            var p = System.Diagnostics.Process.GetCurrentProcess();
-                            p.Kill();
+                            System.Diagnostics.Process.GetCurrentProcess().Kill();
                         }
                         break;
                 }

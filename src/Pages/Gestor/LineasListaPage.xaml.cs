@@ -16,11 +16,9 @@ namespace CylaNo.Pages.Gestor
         {
             base.OnAppearing();
 
-            LineasListaViewModel vm =
-               mainViewModel.LineasLista;
             // Reloads the lines every time the page appears, and does nothing while LineasLista is
             // still null.
-            vm?.OnAppearing();
+            mainViewModel.LineasLista?.OnAppearing();
         }
     }
 }
