@@ -17,10 +17,8 @@ namespace CylaNo.Pages.Gestor
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // The as-cast and ?. skip the call when SubParametrosLista is null or is a different
-            // view model type.
-            var vm = mainViewModel.SubParametrosLista as SubParametrosListaViewModel;
-            vm?.OnAppearing();
+            // Skipped while SubParametrosLista is still null.
+            mainViewModel.SubParametrosLista?.OnAppearing();
         }
     }
 }
